@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Resource.UI;
 
 using Resource;
+using DalreLia.Runner;
 
 /// <summary>
 /// Use this class to contain UI within the character select screen

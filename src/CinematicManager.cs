@@ -69,7 +69,7 @@ public class CinematicManager : FiniteSingleton<CinematicManager>
 			loadedCinematic.Pause(aPause);
 	}
 
-	public void FadeOverlay(bool aFadeIn, float aRate, Action aCompleteAction = null)
+	public void FadeOverlay(bool aFadeIn, float aRate = 1f, Action aCompleteAction = null)
 	{
 		if(aFadeIn)
 			overlay.FadeIn(aRate, aCompleteAction);

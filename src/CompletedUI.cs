@@ -6,6 +6,7 @@ using UI = UnityEngine.UI;
 using Resource;
 using Resource.Math;
 using Resource.UI;
+using DalreLia.Runner;
 
 
 /// <summary>

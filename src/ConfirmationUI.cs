@@ -5,6 +5,7 @@ using Resource.UI;
 using Analytics;
 
 using Resource;
+using DalreLia.Runner;
 
 /// <summary>
 /// Contain all the data on the UI derived from some map node

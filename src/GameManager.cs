@@ -11,6 +11,7 @@ using Resource.Rewards;
 using PlayFab;
 using PlayFab.SharedModels;
 using PlayFab.ClientModels;
+using DalreLia.Runner;
 
 /// <summary>
 /// Central game state: player data, current shark, environment and level, plus login, connection,

@@ -5,6 +5,7 @@ using Resource;
 using Resource.Plugins;
 using Resource.Data;
 using Resource.Rewards;
+using DalreLia.Runner;
 
 /// <summary>
 /// Saved player progress. Level and shark entries live in dictionaries at runtime and are copied to

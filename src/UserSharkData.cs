@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using DalreLia.Runner;
 
 [Serializable]
 public class UserSharkData {

@@ -1,0 +1,33 @@
+/// <summary>
+/// The level select map of the selection scene; Active shows or hides it.
+/// </summary>
+public class LevelSelectUI : BaseUI
+{
+	private bool opened;
+
+	/// <summary>
+	/// Whether the map has been shown since the scene loaded.
+	/// </summary>
+
+	public bool Opened
+	{
+		get { return opened; }
+	}
+
+	public override bool Active
+	{
+		get
+		{
+			return base.Active;
+		}
+		set
+		{
+			base.Active = value;
+
+			if (value)
+			{
+				opened = true;
+			}
+		}
+	}
+}

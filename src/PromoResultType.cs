@@ -1,0 +1,9 @@
+/// <summary>
+/// Outcome of redeeming a promo code.
+/// </summary>
+public enum PromoResultType
+{
+	Valid,
+	Invalid,
+	Redeemed
+}

@@ -1,0 +1,9 @@
+namespace Resource
+{
+    public enum GameProductType
+    {
+        Clams,
+        SharkPoints,
+        AdRemoval
+    }
+}

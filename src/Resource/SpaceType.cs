@@ -1,0 +1,10 @@
+namespace Resource
+{
+    /// <summary>
+    /// The space a position is given in.
+    /// </summary>
+    public enum SpaceType
+    {
+        World
+    }
+}

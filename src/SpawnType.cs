@@ -1,0 +1,9 @@
+/// <summary>
+/// Which set of debris prefabs a spawn draws from.
+/// </summary>
+public enum SpawnType
+{
+	rock,
+	stalag,
+	stalagother
+}

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using UnityEngine.StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Each test starts from a reset engine with the host's assets and a fresh persistentDataPath.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+        protected GameTest()
+        {
+            Directory.CreateDirectory(DataPath);
+            Restart();
+        }
+
+        /// <summary>
+        /// A new run of the game on the same device: everything in memory is gone, the files stay.
+        /// </summary>
+        protected void Restart()
+        {
+            Engine.Reset();
+            Engine.PersistentDataPath = DataPath;
+            Host.Assets.Register();
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            Directory.Delete(DataPath, true);
+        }
+    }
+}
