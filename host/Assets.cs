@@ -21,7 +21,23 @@ namespace Host
                 Engine.RegisterAsset(path, new TextAsset(File.ReadAllText(file)));
             }
             RegisterGameManager();
+            RegisterMenus();
+            RegisterStore();
+            RegisterSelection();
+            RegisterPlay();
+            RegisterEndOfLevel();
+            RegisterBosses();
+            RegisterFacebook();
         }
+
+        // Each group of prefabs is registered by its own file (Assets.NAME.cs).
+        static partial void RegisterMenus();
+        static partial void RegisterStore();
+        static partial void RegisterSelection();
+        static partial void RegisterPlay();
+        static partial void RegisterEndOfLevel();
+        static partial void RegisterBosses();
+        static partial void RegisterFacebook();
 
         /// <summary>
         /// GameManager's inspector values come from GameData.json; the shark details files are the

@@ -14,12 +14,14 @@ namespace Host
         public static void Register()
         {
             Engine.RegisterScene(GameManager.MainMenuScene, BuildMainMenu);
+            RegisterSelection();
+            RegisterPlay();
+            RegisterLeaderboards();
         }
 
-        static void BuildMainMenu()
-        {
-            new GameObject("HighscoreManager").AddComponent<HighscoreManager>();
-            new GameObject("MainMenuManager").AddComponent<MainMenuManager>();
-        }
+        // Each scene's builder lives in its own file (Scenes.NAME.cs), which registers it.
+        static partial void RegisterSelection();
+        static partial void RegisterPlay();
+        static partial void RegisterLeaderboards();
     }
 }

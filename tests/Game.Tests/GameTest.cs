@@ -17,6 +17,7 @@ namespace Game.Tests
         protected GameTest()
         {
             Directory.CreateDirectory(DataPath);
+            Facebook.Unity.StandIn.Graph.Reset();
             Restart();
         }
 
@@ -26,8 +27,10 @@ namespace Game.Tests
         protected void Restart()
         {
             Engine.Reset();
+            PlayFab.PlayFabClientAPI.ForgetAllCredentials();
             Engine.PersistentDataPath = DataPath;
             Host.Assets.Register();
+            Host.Scenes.Register();
         }
 
         public void Dispose()
