@@ -64,6 +64,9 @@ namespace Host
                 case "online":
                     Device.Offline = false;
                     break;
+                case "signin":
+                    Device.SocialSignInFails = arg == "fail";
+                    break;
                 default:
                     Console.WriteLine("unknown command: " + parts[0]);
                     return;
@@ -95,7 +98,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The active objects that show something: their names by depth, with their text.
+        /// The active objects that show something: their names by depth, with their text (and the
+        /// fill of a bar or cooldown that is not full).
         /// </summary>
         public static string Screen()
         {
@@ -130,12 +134,15 @@ namespace Host
             Button button = aTransform.GetComponent<Button>();
             Toggle toggle = aTransform.GetComponent<Toggle>();
             InputField input = aTransform.GetComponent<InputField>();
-            if (text != null || button != null || toggle != null || input != null)
+            Image image = aTransform.GetComponent<Image>();
+            bool partFilled = image != null && image.enabled && image.fillAmount < 1f;
+            if (text != null || button != null || toggle != null || input != null || partFilled)
             {
                 aScreen.Append(new string(' ', aDepth * 2)).Append(aTransform.name);
                 if (button != null) aScreen.Append(button.interactable ? " [button]" : " [button, off]");
                 if (toggle != null) aScreen.Append(toggle.isOn ? " [on]" : " [off]");
                 if (input != null) aScreen.Append(" [input: ").Append(input.text).Append(']');
+                if (partFilled) aScreen.Append(" [fill ").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)).Append(']');
                 if (text != null && text.enabled) aScreen.Append(": ").Append(text.text);
                 aScreen.AppendLine();
             }

@@ -12,9 +12,19 @@ namespace Host
         {
             UnityEngine.UI.Button button = Build.Button("Options", aParent);
             OptionsDisplayButton options = button.gameObject.AddComponent<OptionsDisplayButton>();
-            Build.Set(options, "optionsUIPath", "UI/OptionsUI", "openSFX", new AudioClipExtended(), "closeSFX", new AudioClipExtended());
+            Build.Set(options, "optionsUIPath", "UI/OptionsUI", "openSFX", Clip("swsd_menu_open_sfx"), "closeSFX", Clip("swsd_menu_close_sfx"));
             UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, options.OpenMenu);
             return options;
+        }
+
+        /// <summary>
+        /// A sound effect named like its (missing) clip.
+        /// </summary>
+        public static AudioClipExtended Clip(string aName)
+        {
+            AudioClip clip = new AudioClip();
+            clip.name = aName;
+            return Build.Set(new AudioClipExtended(), "clip", clip);
         }
     }
 }

@@ -69,6 +69,7 @@ public class ChallengeFriendUI : BasePopupUI
 
     void Awake(){
         instance = this;
+        Initialize();
         cameraUtilities = Camera.main.GetComponent<CameraUtilities>();
     }
 
@@ -112,7 +113,8 @@ public class ChallengeFriendUI : BasePopupUI
         friendScoreText.text = friendData.Score.ToString();
         friendNameText.text = friendData.Name;
 
-        FiniteSingleton<PlayManager>.Instance.ignorePauseScreen = true;
+        if(FiniteSingleton<PlayManager>.Instance != null)
+            FiniteSingleton<PlayManager>.Instance.ignorePauseScreen = true;
 
         base.Open (aInstantly);
     }

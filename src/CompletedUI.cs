@@ -180,6 +180,8 @@ public class CompletedUI : BasePopupUI
         memeGenerator.gameObject.SetActive( true );
         memeGenerator.shareCompleteUI = FiniteSingleton<PlayManager>.Instance.LevelUI.ShareCompleteUI;
         memeGenerator.Activate();
+        Singleton<FacebookManager>.Instance.OnLoginFinish -= ProcessShare;
+        Singleton<FacebookManager>.Instance.OnLoginFinish += ProcessShare;
     }
 
     private void ProcessShare( Facebook.Unity.ILoginResult aResult )

@@ -214,11 +214,6 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 	{
 	//Callback if score when successfully updated on faceook.
 		Debug.Log (result.RawResult);
-		if(leaderboard != null){
-			// The score POST callback builds the board again as well, so GenerateLeaderboard can
-			// run twice and reset the list and counter mid-collection.
-			GenerateLeaderboard();
-		}
 	}
 
 	private void GenerateLeaderboard(){
@@ -406,8 +401,9 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 
 	public void VerifyLogin(ILoginResult result){
 	//Callback fro the login request that makes sure the player is logged into facebook. 
+		Singleton<FacebookManager>.Instance.OnLoginFinish -= VerifyLogin;
 
-		if (result.AccessToken == null && result.Cancelled)
+		if (result.AccessToken == null || result.Cancelled)
         {
             Debug.Log("Facebook Leaderboard Manager - No access token obtained");
             return;

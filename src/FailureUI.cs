@@ -139,7 +139,7 @@ public class FailureUI : BasePopupUI
 
     public void Cancel()
     {
-        FiniteSingleton<PlayManager>.Instance.FailLevel();
+        FiniteSingleton<PlayManager>.Instance.FailLevel( false );
 
         Close( false );
     }

@@ -1,5 +1,6 @@
 /// <summary>
-/// The level select map of the selection scene; Active shows or hides it.
+/// The level select map of the selection scene; Active shows or hides it, and showing it brings
+/// its level nodes up to date with the user data.
 /// </summary>
 public class LevelSelectUI : BaseUI
 {
@@ -27,6 +28,11 @@ public class LevelSelectUI : BaseUI
 			if (value)
 			{
 				opened = true;
+
+				foreach (MapLevelNode node in GetComponentsInChildren<MapLevelNode>())
+				{
+					node.Display();
+				}
 			}
 		}
 	}

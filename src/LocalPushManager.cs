@@ -99,7 +99,7 @@ public class LocalPushManager : MonoBehaviour
             // day of month differs from today's.
             if (Singleton<GameManager>.Instance.UserData.LastClaimedDailyRewardDate != -1L)
             {
-                System.DateTime lastRewardClaimDate = new System.DateTime(Singleton<GameManager>.Instance.UserData.LastClaimedDailyRewardDate);
+                System.DateTime lastRewardClaimDate = System.DateTime.FromFileTime(Singleton<GameManager>.Instance.UserData.LastClaimedDailyRewardDate);
                 if (lastRewardClaimDate.Day != System.DateTime.Now.Day)
                 {
                     showInitialPushes = true;
@@ -169,7 +169,7 @@ public class LocalPushManager : MonoBehaviour
 
             int notOpenedAppPushIndex = Random.RandomRange(0, notOpenedAppPushMessages.Length);
             Pushwoosh.Instance.ScheduleLocalNotification(notOpenedAppPushMessages[notOpenedAppPushIndex], (secondsInADay * daysUntilNotOpenedAppPush));
-            Debug.Log("Scheduling 'non-active' push for " + timeInSecondsUntilEveningPush + " seconds from now");
+            Debug.Log("Scheduling 'non-active' push for " + (secondsInADay * daysUntilNotOpenedAppPush) + " seconds from now");
 
             // The upgrade reminder is scheduled at most once per user. The flag is saved right
             // away, so later backgrounding does not queue it again.
@@ -179,7 +179,7 @@ public class LocalPushManager : MonoBehaviour
                 Pushwoosh.Instance.ScheduleLocalNotification(initialUpgradePushMessages[initialUpgradePushIndex], (secondsInADay * daysUntilInitialUpgradePush));
                 Singleton<GameManager>.Instance.UserData.HasPushedAboutUpgrade = true;
                 Singleton<GameManager>.Instance.SaveUserData();
-                Debug.Log("Scheduling 'initial upgrade' push for " + timeInSecondsUntilEveningPush + " seconds from now");
+                Debug.Log("Scheduling 'initial upgrade' push for " + (secondsInADay * daysUntilInitialUpgradePush) + " seconds from now");
             }
         }
     }

@@ -127,8 +127,8 @@ public class OptionsUI : BasePopupUI
 		if(this.processingUI == null)
 		{
 			this.processingUI = GameObject.Instantiate(Resources.Load<ProcessingUI>(this.processingUIPath));
-			this.processingUI.DisplayProcessing();
 		}
+		this.processingUI.DisplayProcessing();
 
 		this.processingUI.OnCancelSelected += this.RetryRestoration;
 		this.processingUI.OnContinueSelected += this.CancelRestoration;
@@ -217,7 +217,7 @@ public class OptionsUI : BasePopupUI
 			yield return null;
 		}
 
-        if(!Social.localUser.authenticated)
+        if(Singleton<GameManager>.Instance.UserData.LinkedService != Service.GooglePlay)
 		{
 			this.LoginToSocial();
 
@@ -252,8 +252,8 @@ public class OptionsUI : BasePopupUI
 		if(this.processingUI == null)
 		{
 			this.processingUI = GameObject.Instantiate(Resources.Load<ProcessingUI>(this.processingUIPath));
-			this.processingUI.DisplayProcessing();
 		}
+		this.processingUI.DisplayProcessing();
 
 		yield return new WaitForSeconds(1.0f);
 
@@ -269,7 +269,7 @@ public class OptionsUI : BasePopupUI
 	{
 		this.mainMenuButton.gameObject.SetActive(Singleton<LoadingManager>.Instance.ActiveScene.name != "Main Menu");
 		this.rateAppButton.gameObject.SetActive(Singleton<GameManager>.Instance.UserData.IsOfAge);
-		this.restorePurchasesButton.gameObject.SetActive(false);
+		this.restorePurchasesButton.gameObject.SetActive(true);
         this.UpdateSignInButton();
 
 		base.Open(aInstantly);

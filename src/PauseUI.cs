@@ -18,6 +18,7 @@ public class PauseUI : BasePopupUI
     {
 		Singleton<AudioManager>.Instance.Stop("NetSource");
 		Singleton<AudioManager>.Instance.Stop("DizzySource");
+		Singleton<GameManager>.Instance.Paused = false;
 
         if(aStartAtCharacterPanel)
         {

@@ -329,7 +329,7 @@ public class PlayManager : FiniteSingleton<PlayManager>
         }
 
         // All three second powers use a fixed cooldown of 10.
-        if (Singleton<GameManager>.Instance.sPower != SecondPower.Base)
+        if (Singleton<GameManager>.Instance.sPower != SecondPower.None)
         {
             switch (Singleton<GameManager>.Instance.sPower)
             {
@@ -512,6 +512,12 @@ public class PlayManager : FiniteSingleton<PlayManager>
             Analytics.MonoSingleton<Flurry>.Instance.LogEvent("Defeated " + boss.ID);
 
             Singleton<AnalyticsManager>.Instance.LogEvent("Defeated Boss", "Orca", boss.ID);
+
+            if (Singleton<GameManager>.Instance.showClearPopup)
+            {
+                Singleton<GameManager>.Instance.showClearPopup = false;
+                Instantiate(Resources.Load<BossDefeatedMessageUI>("UI/BossDefeatedMessageUI"), levelUI.transform, false).Activate(Singleton<GameManager>.Instance.CurrentLevel.ID);
+            }
         }
 
         Singleton<AnalyticsManager>.Instance.LogEvent("Completed Level", "Level", Singleton<GameManager>.Instance.CurrentLevel.ID.Replace('_', ' '));
@@ -780,9 +786,9 @@ public class PlayManager : FiniteSingleton<PlayManager>
         LevelData levelData = Singleton<GameManager>.Instance.CurrentLevel;
         UserData userData = Singleton<GameManager>.Instance.UserData;
 
-        // First-clear rewards are queued only while the stored rank is 0 or lower, so before the
-        // rank from DisplayEndOfLevel is saved. Paths use a 1-based level number.
-        if (userData.GetLevelData(levelData.ID).Rank <= 0)
+        // First-clear rewards are queued only when DisplayEndOfLevel saved this run's rank over a
+        // stored rank of 0 or lower. Paths use a 1-based level number.
+        if (userData.GetLevelData(levelData.ID).PreviousRank <= 0 && userData.GetLevelData(levelData.ID).Rank == rank)
         {
             string anyPath = string.Format("Level_{0}", Singleton<GameManager>.Instance.CurrentLevelIndex + 1);
             string firstPath = string.Format("Level_{0}_First", Singleton<GameManager>.Instance.CurrentLevelIndex + 1);

@@ -1,6 +1,8 @@
 using System;
 
 using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
 
 using Resource;
 
@@ -17,7 +19,17 @@ public class StoreUI : MonoBehaviour
 	[SerializeField]
 	private GameObject[] storeFronts;
 
+	/// <summary>
+	/// A product's button, made once per product on its page; its Text shows what it gives and
+	/// its price.
+	/// </summary>
+
+	[SerializeField]
+	private Button productButtonPrefab;
+
 	private InAppPurchaseManager purchaseManager;
+
+	private bool productsListed;
 
 	public event Action<GameProduct> OnPurchaseCompleted;
 
@@ -36,6 +48,7 @@ public class StoreUI : MonoBehaviour
 	public void OpenStoreFront(StoreFrontType aStoreFront)
 	{
 		gameObject.SetActive(true);
+		ListProducts();
 
 		for (int i = 0; i < storeFronts.Length; i++)
 		{
@@ -46,6 +59,37 @@ public class StoreUI : MonoBehaviour
 	public void Close()
 	{
 		gameObject.SetActive(false);
+	}
+
+	/// <summary>
+	/// Buys the product aID; the outcome comes back through the purchase manager.
+	/// </summary>
+	public void Purchase(string aID)
+	{
+		purchaseManager.Purchase(aID);
+	}
+
+	/// <summary>
+	/// Puts each product the store sells on the page of its type (GameProductType follows the
+	/// StoreFrontType order); waits until the store has its products.
+	/// </summary>
+	private void ListProducts()
+	{
+		if (productsListed || purchaseManager.StoreProducts.Length == 0)
+		{
+			return;
+		}
+
+		productsListed = true;
+
+		foreach (Product product in purchaseManager.StoreProducts)
+		{
+			GameProduct gameProduct = purchaseManager.GetGameProduct(product.definition.id);
+			Button button = Instantiate(productButtonPrefab, storeFronts[(int)gameProduct.Type].transform);
+			button.name = gameProduct.ID;
+			button.GetComponentInChildren<Text>().text = (gameProduct.Type == GameProductType.AdRemoval ? "Remove Ads" : gameProduct.Amount + " " + gameProduct.Type) + " " + gameProduct.Price;
+			button.onClick.AddListener(() => Purchase(gameProduct.ID));
+		}
 	}
 
 	private void PurchaseCompleted(GameProduct aProduct)

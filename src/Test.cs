@@ -23,8 +23,7 @@ public class Test : MonoBehaviour
 
     public void Login()
     {
-        // Subscribes on every call with no matching unsubscribe, so repeated logins attach
-        // VerifyLogin again and each later result is handled once per earlier call.
+        Singleton<FacebookManager>.Instance.OnLoginFinish -= VerifyLogin;
         Singleton<FacebookManager>.Instance.OnLoginFinish += VerifyLogin;
 
         if (PublishingPermissions.isOn)

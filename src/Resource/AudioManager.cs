@@ -57,7 +57,7 @@ namespace Resource
 
         public void Initialize(float aMusicVolume, float aSoundEffectsVolume)
         {
-            MusicVolume = aMusicVolume;
+            musicVolume = aMusicVolume;
             SoundEffectsVolume = aSoundEffectsVolume;
         }
 
@@ -173,6 +173,7 @@ namespace Resource
 
         private void UpdateVolumes()
         {
+            Debug.Log("[AudioManager] Volumes: music " + musicVolume + ", sound effects " + soundEffectsVolume);
             foreach (Channel channel in channels.Values)
             {
                 if (channel.Fade == null)

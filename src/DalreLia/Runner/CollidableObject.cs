@@ -31,6 +31,15 @@ namespace DalreLia.Runner
 			set { active = value; }
 		}
 
+		/// <summary>
+		/// The local position the object had when it was made.
+		/// </summary>
+
+		public Vector3 Origin
+		{
+			get { return origin; }
+		}
+
 		protected virtual void Awake()
 		{
 			origin = transform.localPosition;

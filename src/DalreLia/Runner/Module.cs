@@ -4,7 +4,7 @@ namespace DalreLia.Runner
 {
 	/// <summary>
 	/// A stretch of level with its lanes, obstacles and collectibles; the level manager lines
-	/// modules up one after another as the pattern names them.
+	/// modules up one after another as the pattern names them and activates each one it spawns.
 	/// </summary>
 	public class Module : MonoBehaviour
 	{
@@ -31,6 +31,12 @@ namespace DalreLia.Runner
 
 		private bool wasExited;
 
+		/// <summary>
+		/// The module's own collidables; ones inside another collidable are started by it.
+		/// </summary>
+
+		private CollidableObject[] collidables;
+
 		public string ID
 		{
 			get { return id; }
@@ -54,6 +60,27 @@ namespace DalreLia.Runner
 		{
 			get { return wasExited; }
 			set { wasExited = value; }
+		}
+
+		private void Awake()
+		{
+			collidables = System.Array.FindAll(GetComponentsInChildren<CollidableObject>(true), c => c.transform.parent.GetComponentInParent<CollidableObject>() == null);
+		}
+
+		/// <summary>
+		/// Starts the module as new: every collidable back where the prefab placed it, shown and
+		/// activated, so a recycled module plays again.
+		/// </summary>
+		public void Activate()
+		{
+			wasExited = false;
+
+			foreach (CollidableObject collidable in collidables)
+			{
+				collidable.gameObject.SetActive(true);
+				collidable.Reposition(collidable.Origin);
+				collidable.Activate();
+			}
 		}
 	}
 }

@@ -7,8 +7,11 @@ namespace DalreLia.Runner
 	/// <summary>
 	/// Level manager whose modules move past a stationary player. Setup lines up the entrance
 	/// module and the start of the pattern from this object's position to the right, each module
-	/// Length after the one before. Scrolling the modules at the movement type's speed, recycling
-	/// them, marking them exited and raising OnPatternComplete are not written yet.
+	/// Length after the one before. While Active the modules scroll left at the movement type's
+	/// speed; the module the player is in is ActiveModule, marked WasExited once its right edge has
+	/// passed the player and replaced by the next one on the following frame. Modules more than one
+	/// behind are recycled for later use, and OnPatternComplete is raised once the player has left the
+	/// last module of a non-repeating pattern.
 	/// </summary>
 	public class MovingLevelManager : LevelManager
 	{
@@ -23,13 +26,31 @@ namespace DalreLia.Runner
 
 		private List<Module> spawnedModules = new List<Module>();
 
+		/// <summary>
+		/// Recycled modules, inactive, waiting to be spawned again.
+		/// </summary>
+
+		private List<Module> recycledModules = new List<Module>();
+
 		private List<string> pattern;
 
 		private int patternIndex;
 
 		private bool repeatPattern;
 
+		/// <summary>
+		/// The last module of a non-repeating pattern, once it has been spawned.
+		/// </summary>
+
+		private Module finalModule;
+
 		private Transform container;
+
+		/// <summary>
+		/// The player the modules move past.
+		/// </summary>
+
+		private Transform player;
 
 		private Dictionary<string, MovementData> movementTypes = new Dictionary<string, MovementData>();
 
@@ -80,6 +101,7 @@ namespace DalreLia.Runner
 			pattern = aPattern;
 			patternIndex = 0;
 			repeatPattern = aRepeat;
+			finalModule = null;
 		}
 
 		/// <summary>
@@ -103,6 +125,10 @@ namespace DalreLia.Runner
 		/// </summary>
 		public void Activate(MovementData aMovementData)
 		{
+			PlayerController playerController = FindObjectOfType<PlayerController>();
+
+			player = playerController != null ? playerController.transform : null;
+
 			SetMovementType(aMovementData);
 
 			ChangeState(State.Active);
@@ -137,6 +163,70 @@ namespace DalreLia.Runner
 		}
 
 		/// <summary>
+		/// While Active: hands over to the next module once the active one was exited, keeps
+		/// modulesAhead modules spawned beyond it, and moves the modules left past the player.
+		/// </summary>
+		private void Update()
+		{
+			if (state != State.Active || activeModule == null || movementType == null)
+			{
+				return;
+			}
+
+			if (activeModule.WasExited)
+			{
+				EnterNextModule();
+			}
+
+			while (spawnedModules.Count - spawnedModules.IndexOf(activeModule) <= modulesAhead && SpawnNextModule())
+			{
+			}
+
+			Vector3 step = Vector3.left * movementType.Speed * Time.deltaTime;
+
+			foreach (Module module in spawnedModules)
+			{
+				module.transform.position += step;
+			}
+
+			float playerX = player != null ? player.position.x : container.position.x;
+
+			if (activeModule.transform.position.x + activeModule.Length <= playerX)
+			{
+				activeModule.WasExited = true;
+			}
+		}
+
+		/// <summary>
+		/// Leaving the last module of the pattern completes it. Then the module after the exited one
+		/// becomes active, once there is one, and those behind the exited one are recycled.
+		/// </summary>
+		private void EnterNextModule()
+		{
+			if (activeModule == finalModule)
+			{
+				finalModule = null;
+
+				RaisePatternComplete();
+			}
+
+			int index = spawnedModules.IndexOf(activeModule);
+
+			if (index + 1 >= spawnedModules.Count)
+			{
+				return;
+			}
+
+			for (int i = 0; i < index; i++)
+			{
+				Recycle(spawnedModules[0]);
+				spawnedModules.RemoveAt(0);
+			}
+
+			activeModule = spawnedModules[1];
+		}
+
+		/// <summary>
 		/// Takes aModules as the prefabs to spawn by ID, under aContainer (this object when null),
 		/// and removes any spawned modules.
 		/// </summary>
@@ -155,7 +245,8 @@ namespace DalreLia.Runner
 		}
 
 		/// <summary>
-		/// Spawns the next module of the pattern; false once a non-repeating pattern is used up.
+		/// Spawns the next module of the pattern; false once a non-repeating pattern is used up, and
+		/// the last module it spawned becomes the final one.
 		/// </summary>
 		private bool SpawnNextModule()
 		{
@@ -168,6 +259,12 @@ namespace DalreLia.Runner
 			{
 				if (!repeatPattern)
 				{
+					if (patternIndex == pattern.Count && spawnedModules.Count > 0)
+					{
+						finalModule = spawnedModules[spawnedModules.Count - 1];
+						patternIndex++;
+					}
+
 					return false;
 				}
 
@@ -200,10 +297,21 @@ namespace DalreLia.Runner
 				position = last.transform.position + Vector3.right * last.Length;
 			}
 
-			Module module = Instantiate<Module>(prefab);
+			Module module = recycledModules.Find(m => m != null && m.ID == aID);
 
-			module.transform.parent = container;
+			if (module != null)
+			{
+				recycledModules.Remove(module);
+				module.gameObject.SetActive(true);
+			}
+			else
+			{
+				module = Instantiate<Module>(prefab);
+				module.transform.parent = container;
+			}
+
 			module.transform.position = position;
+			module.Activate();
 
 			spawnedModules.Add(module);
 
@@ -214,14 +322,20 @@ namespace DalreLia.Runner
 		{
 			foreach (Module module in spawnedModules)
 			{
-				if (module != null)
-				{
-					Destroy(module.gameObject);
-				}
+				Recycle(module);
 			}
 
 			spawnedModules.Clear();
 			activeModule = null;
+		}
+
+		private void Recycle(Module aModule)
+		{
+			if (aModule != null)
+			{
+				aModule.gameObject.SetActive(false);
+				recycledModules.Add(aModule);
+			}
 		}
 	}
 }
