@@ -21,9 +21,9 @@ namespace Host
             indicator.gameObject.AddComponent<SpriteRenderer>().sprite = Build.Blank();
 
             Orca orca = Boss<Orca>("Orca", "Orca", null, Act("Attack", 1f), Act("Lunge", 1.5f));
-            Bite(orca.transform, 20f);
+            Bite(orca.transform, 10f);
             Build.Set(orca, "actionRateRange", new LimitedRange(1.5f, 2.5f), "reappearanceDelay", 1f, "entity", orca.transform, "indicatorPrefab", indicator,
-                "debrisSpawnTransform", Point("Debris Spawn", orca.transform, 3f), "debrisPrefabs", new[] { Debris("Rock", 15f) }, "debrisSpawnDelay", new LimitedRange(0.4f, 0.6f),
+                "debrisSpawnTransform", Point("Debris Spawn", orca.transform, 3f), "debrisPrefabs", new[] { Debris("Rock", 10f) }, "debrisSpawnDelay", new LimitedRange(0.4f, 0.6f),
                 "debrisAmount", new LimitedRange(2f, 3f), "debrisShake", new ObjectShakeData(), "crashSFX", Scenes.Clip("swsd_boss_crash_sfx"));
 
             ArcticOrca arctic = Boss<ArcticOrca>("ArcticOrca", "Arctic Orca", "BeginAi", Act("Attack", 1f), Act("Strike", 0.3f));
@@ -35,13 +35,13 @@ namespace Host
             outer.size = new Vector2(2.5f, 1.6f);
             outer.gameObject.AddComponent<OrcaOuterCollision>();
             Build.Set(arctic, "actionRateRange", new LimitedRange(5f, 6f), "reappearanceDelay", 0.5f, "debrisShake", new ObjectShakeData(),
-                "lungeCol", outer, "frontCol", front, "atkCol", Bite(arctic.transform, 20f));
-            Spawner(arctic.transform, -3f, new[] { Debris("Ice", 15f) }, new[] { Debris("Icicle", 20f) },
+                "lungeCol", outer, "frontCol", front, "atkCol", Bite(arctic.transform, 10f));
+            Spawner(arctic.transform, -3f, new[] { Debris("Ice", 10f) }, new[] { Debris("Icicle", 15f) },
                 Stage("Fall", (SpawnLane.lane1, SpawnType.stalag, 1f), (SpawnLane.lane3, SpawnType.stalag, 1f), (SpawnLane.lane2, SpawnType.rock, 1.5f)),
                 Stage("Slide", (SpawnLane.lane0, SpawnType.rock, 0.8f), (SpawnLane.lane4, SpawnType.rock, 0.8f), (SpawnLane.random, SpawnType.rock, 1.5f)));
             Module module = Resources.Load<Module>("Modules/Arctic/Arctic_Boss");
             IceWall(module.Lanes[2], 10f);
-            IceWall(module.Lanes[0], 4f);
+            IceWall(module.Lanes[1], 4f);
             IceWall(module.Lanes[3], 16f);
 
             SunkenCityOrca sunken = Boss<SunkenCityOrca>("SunkenCityOrca", "Sunken City Orca", "MoveToLastLane", Act("Attack", 1f));
@@ -51,7 +51,7 @@ namespace Host
             Build.Set(sunken, "isFinalForm", true, "actionRateRange", new LimitedRange(3f, 4f), "reappearanceDelay", 1f, "healsPrefabs", new[] { heal },
                 "healsAmount", new LimitedRange(1f, 2f), "healsSpawnPercent", 0.5f, "debrisShake", new ObjectShakeData(),
                 "healsSpawnTransform", Point("Heal Spawn", sunken.transform, 3f), "dirtParticles", Build.Object<ParticleSystem>("Dirt", sunken.transform));
-            Spawner(sunken.transform, 8f, new[] { Debris("Rubble", 15f) }, new LaneDebris[0],
+            Spawner(sunken.transform, 8f, new[] { Debris("Rubble", 10f) }, new LaneDebris[0],
                 Stage("Columns", (SpawnLane.lane0, SpawnType.rock, 0.7f), (SpawnLane.lane2, SpawnType.rock, 0.7f), (SpawnLane.lane4, SpawnType.rock, 1.5f)),
                 Stage("Rain", (SpawnLane.lane1, SpawnType.rock, 0.7f), (SpawnLane.lane3, SpawnType.rock, 0.7f), (SpawnLane.random, SpawnType.rock, 1.5f)));
 

@@ -76,8 +76,8 @@ namespace Host
             Build.Text("Title", pause.transform, "Paused");
             Build.Set(pause, "characterIcon", Build.Image("Character", pause.transform));
             UnityEventTools.AddBoolPersistentListener(Build.Button("Resume", pause.transform).onClick, SetActive(pause), false);
-            UnityEventTools.AddBoolPersistentListener(Build.Button("Level Select", pause.transform).onClick, pause.NavigateToLevelSelect, false);
-            UnityEventTools.AddBoolPersistentListener(Build.Button("Character Select", pause.transform).onClick, pause.NavigateToLevelSelect, true);
+            UnityEventTools.AddBoolPersistentListener(Build.Button("LevelSelect", pause.transform).onClick, pause.NavigateToLevelSelect, false);
+            UnityEventTools.AddBoolPersistentListener(Build.Button("CharacterSelect", pause.transform).onClick, pause.NavigateToLevelSelect, true);
         }
 
         /// <summary>

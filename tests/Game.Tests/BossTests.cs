@@ -12,26 +12,194 @@ namespace Game.Tests
 {
     public class BossTests : GameTest
     {
-        [Theory]
-        [InlineData("Tropics_10", LevelEnvironment.Tropics, 0)]
-        [InlineData("Arctic_10", LevelEnvironment.Arctic, 1)]
-        [InlineData("Sunken_City_10", LevelEnvironment.SunkenCity, 2)]
-        public void Explore(string aLevel, LevelEnvironment aEnv, int aShark)
+        SharkController shark;
+
+        Boss Boss
+        {
+            get { return PlayManager.Instance.Boss; }
+        }
+
+        /// <summary>
+        /// The boss level with aShark at aSharkLevel, run through the countdown.
+        /// </summary>
+        void Play(string aLevel, LevelEnvironment aEnvironment, int aShark, int aSharkLevel = 3)
         {
             Singleton<GameManager>.Instance.Initialize();
             new GameObject("HighscoreManager").AddComponent<HighscoreManager>();
-            GameManager.Instance.CurrentShark = GameManager.Instance.Sharks[aShark]; GameManager.Instance.CurrentShark.Level = 3;
-            GameManager.Instance.SetLevel(aLevel, aEnv);
+            GameManager.Instance.CurrentShark = GameManager.Instance.Sharks[aShark];
+            GameManager.Instance.CurrentShark.Level = aSharkLevel;
+            GameManager.Instance.SetLevel(aLevel, aEnvironment);
             SceneManager.LoadScene(GameManager.PlayScene);
-            
+            Engine.Run(3.2f);
+            shark = PlayManager.Instance.PlayerController;
+        }
 
-            for (int i = 0; i < 30 * 60; i++)
+        /// <summary>
+        /// Swims the level to its boss, shaking free of nets; with aSkip the level's pattern ends at once.
+        /// </summary>
+        void ReachBoss(bool aSkip)
+        {
+            if (aSkip)
             {
-                Engine.Frame();
-                if (PlayManager.Instance.LevelUI.ShakeUI.gameObject.activeSelf && i % 10 == 0) Device.Shake();
-                if (i % 15 == 0) { Engine.Log.Add("T " + i / 30 + " shark " + PlayManager.Instance.PlayerController.transform.position + " mod " + PlayManager.Instance.LevelManager.ActiveModule.ID + PlayManager.Instance.LevelManager.ActiveModule.transform.position.x + " stamina " + PlayManager.Instance.LevelUI.StaminaUI.Stamina + " boss " + (PlayManager.Instance.Boss != null ? PlayManager.Instance.Boss.CurrentState + " " + PlayManager.Instance.Boss.Health + " y " + PlayManager.Instance.Boss.transform.position.y + " lane " + PlayManager.Instance.PlayerController.CurrentLane.Index + " debris " + string.Join(";", UnityEngine.Object.FindObjectsOfType<LaneDebris>().Select(d => d.name + d.transform.position)) + " anim " + string.Join(",", new[]{"Idle","Stunned","Recover","Appear","Ready","Attack","Hidden","Flee","Dead"}.Where(n => PlayManager.Instance.Boss.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(n))) : "-")); }
+                PlayManager.Instance.OnPatternComplete();
             }
-            System.IO.File.WriteAllLines("/tmp/hf/log" + aLevel + ".txt", Engine.Log);
+            RunUntil(() =>
+            {
+                if (PlayManager.Instance.LevelUI.ShakeUI.gameObject.activeSelf)
+                {
+                    Device.Shake();
+                }
+                return Boss != null;
+            });
+        }
+
+        static void RunUntil(Func<bool> aCondition, float aMaxSeconds = 40f)
+        {
+            for (int i = 0; !aCondition(); i++)
+            {
+                Assert.True(i < aMaxSeconds * Engine.FramesPerSecond, "timed out");
+                Engine.Frame();
+            }
+        }
+
+        /// <summary>
+        /// Swipes the shark into the lane of that index.
+        /// </summary>
+        void SwimTo(int aLane)
+        {
+            while (shark.CurrentLane.Index != aLane)
+            {
+                Commands.Run(aLane < shark.CurrentLane.Index ? "swipe up" : "swipe down");
+                Engine.Run(0.3f);
+            }
+        }
+
+        [Fact]
+        public void TheTropicsOrcaAttacksIsBittenWhenStunnedAndDiesAndTheLevelCompletesWithItsMessage()
+        {
+            Play("Tropics_10", LevelEnvironment.Tropics, 0);
+            ReachBoss(false);
+            Assert.Contains("[AudioManager] BackgroundMusic plays Boss_Music (loop)", Engine.Log);
+            Assert.Contains("[AudioManager] SoundEffects plays swsd_boss_appear_sfx", Engine.Log);
+            Assert.True(PlayManager.Instance.LevelUI.BossStaminaUI.gameObject.activeSelf);
+            float stamina = PlayManager.Instance.LevelUI.StaminaUI.Stamina;
+            RunUntil(() => Boss.CurrentState == State.Attacking);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<LaneIndicator>());
+            RunUntil(() => Boss.CurrentLane != null && Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+            Engine.Frame();
+            Assert.Equal(stamina - 10f, PlayManager.Instance.LevelUI.StaminaUI.Stamina);
+            shark.Invulnerable = true;
+
+            while (Boss.Health > 0f)
+            {
+                float health = Boss.Health;
+                RunUntil(() => Boss.IsStunned && Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+                SwimTo(Boss.CurrentLane.Index);
+                Commands.Run("tap");
+                Assert.Equal(health - GameManager.Instance.CurrentShark.Chomp, Boss.Health);
+                Assert.Equal(Math.Max(Boss.Health, 0f), PlayManager.Instance.LevelUI.BossStaminaUI.Stamina);
+            }
+
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<CompletedUI>() != null);
+            Assert.Equal(LevelResult.Success, PlayManager.Instance.CompletionResult);
+            Assert.Contains("The Tropics orca is beaten!", Commands.Screen());
+            Assert.Contains("[Flurry] Defeated Orca", Engine.Log);
+            Restart();
+            Singleton<GameManager>.Instance.Initialize();
+            Assert.True(GameManager.Instance.UserData.GetLevelData("Tropics_10").BossDefeated);
+            Assert.True(GameManager.Instance.UserData.HasBeatenTropics);
+        }
+
+        [Fact]
+        public void TheOrcaAttacksThreeTimesThenLungesOverLanesTwoToFourAndDropsDebrisWhileImmobilized()
+        {
+            Play("Tropics_10", LevelEnvironment.Tropics, 0);
+            ReachBoss(true);
+            shark.Invulnerable = true;
+            string order = "";
+            for (int i = 0; i < 8; i++)
+            {
+                RunUntil(() => Boss.CurrentState == State.Attacking);
+                Engine.Frame();
+                LaneIndicator[] indicators = UnityEngine.Object.FindObjectsOfType<LaneIndicator>();
+                order += indicators.Length == 3 ? "L" : indicators.Length == 1 ? "A" : "?";
+                if (indicators.Length == 3)
+                {
+                    Assert.Equal(new[] { -2f, 0f, 2f }, Array.ConvertAll(indicators, l => l.transform.position.y).OrderBy(y => y));
+                    RunUntil(() => Boss.CurrentState == State.Immobilized);
+                    Assert.Equal(3, Boss.CurrentLane.Index);
+                    RunUntil(() => UnityEngine.Object.FindObjectOfType<LaneDebris>() != null);
+                    RunUntil(() => Boss.IsStunned);
+                    Assert.InRange(Boss.CurrentLane.Index, 2, 4);
+                    Assert.True(Boss.transform.Find("Chomp Indicator").gameObject.activeSelf);
+                }
+                RunUntil(() => Boss.CurrentState == State.Active);
+            }
+            Assert.Equal("AAALAAAL", order);
+        }
+
+        [Fact]
+        public void TheArcticOrcaFollowsTheSharkCrashesIntoAnIceWallAndAWeakpointTapBitesAndEndsTheStun()
+        {
+            Play("Arctic_10", LevelEnvironment.Arctic, 1);
+            ReachBoss(true);
+            shark.Invulnerable = true;
+            SwimTo(2);
+            RunUntil(() => Boss.transform.position.y == 2f, 3f);
+            RunUntil(() => Boss.IsStunned, 20f);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<IceWall>(), w => !w.GetComponent<BoxCollider2D>().enabled);
+            RunUntil(() => Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+            float health = Boss.Health;
+            Commands.Run("tap 10 10");
+            Engine.Run(1f);
+            Assert.Equal(health, Boss.Health);
+
+            Vector3 weakpoint = Camera.main.WorldToScreenPoint(Boss.GetComponentInChildren<BossWeakpoint>().transform.position);
+            Commands.Run("tap " + weakpoint.x + " " + weakpoint.y);
+            RunUntil(() => Boss.Health < health, 3f);
+            Assert.Equal(health - GameManager.Instance.CurrentShark.Chomp, Boss.Health);
+            Assert.Equal(Boss.CurrentLane.Index, shark.CurrentLane.Index);
+            Assert.False(Boss.IsStunned);
+            Assert.False(Boss.transform.Find("Chomp Indicator").gameObject.activeSelf);
+            RunUntil(() => Boss.CurrentState == State.Active, 3f);
+        }
+
+        [Fact]
+        public void ADeathDuringTheFightAndAReplayDestroyTheBossPoolItsDebrisAndBringItBack()
+        {
+            Play("Tropics_10", LevelEnvironment.Tropics, 0, 0);
+            ReachBoss(true);
+            Boss first = Boss;
+            RunUntil(() => Engine.Log.Contains("[Flurry] Shark Dead"), 120f);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<FailureUI>() != null, 5f);
+            Commands.Run("click GiveUp");
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<CompletedUI>() != null, 5f);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<LaneDebris>() != null, 30f);
+            Commands.Run("click Replay");
+            RunUntil(() => first == null, 5f);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<LaneDebris>());
+            Assert.False(PlayManager.Instance.LevelUI.BossStaminaUI.gameObject.activeSelf);
+            Engine.Run(4f);
+            ReachBoss(false);
+            Assert.NotSame(first, Boss);
+        }
+
+        [Fact]
+        public void TheLastEnvironmentBeatenShowsTheAllClearAndResetsTheFlags()
+        {
+            Play("Sunken_City_10", LevelEnvironment.SunkenCity, 2);
+            GameManager.Instance.UserData.HasBeatenTropics = true;
+            GameManager.Instance.UserData.HasBeatenArctic = true;
+            ReachBoss(true);
+            RunUntil(() => Boss.IsStunned && Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+            Vector3 weakpoint = Camera.main.WorldToScreenPoint(Boss.GetComponentInChildren<BossWeakpoint>().transform.position);
+            Commands.Run("tap " + weakpoint.x + " " + weakpoint.y);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<BossDefeatedMessageUI>() != null, 5f);
+            string screen = Commands.Screen();
+            Assert.Contains("All clear: every orca is beaten!", screen);
+            Assert.DoesNotContain("Sunken City orca", screen);
+            UserData data = GameManager.Instance.UserData;
+            Assert.False(data.HasBeatenTropics || data.HasBeatenArctic || data.HasBeatenRuins);
         }
     }
 }

@@ -17,12 +17,12 @@ namespace Game.Tests
 
             Click("Next");
             Click("Unlock");
-            Assert.Equal("100 Clams $0.99", TextOf("Clams/com.dalrelia.runner.clams_small/Label"));
-            Assert.Equal("1200 Clams $9.99", TextOf("Clams/com.dalrelia.runner.clams_large/Label"));
+            Assert.Equal("100 Clams $0.99", TextOf("Clams/com.standin.game.clams_small/Label"));
+            Assert.Equal("1200 Clams $9.99", TextOf("Clams/com.standin.game.clams_large/Label"));
             Assert.False(Shown("StoreUI(Clone)/Features"));
 
-            Click("com.dalrelia.runner.clams_small");
-            Assert.Equal("com.dalrelia.runner.clams_small", failed.ID);
+            Click("com.standin.game.clams_small");
+            Assert.Equal("com.standin.game.clams_small", failed.ID);
             Assert.Equal(0, Game.UserData.Clams);
             Assert.Equal("0", TextOf("Currency/Clams"));
         }
@@ -34,22 +34,22 @@ namespace Game.Tests
             OpenSelection();
             Click("Upgrade");
             Billing.ApproveNextPurchase();
-            Click("com.dalrelia.runner.sharkpoints_small");
+            Click("com.standin.game.sharkpoints_small");
             Assert.Equal("1000", TextOf("Currency/SharkPoints"));
             Assert.Equal(1000, Saved().SharkPoints);
 
             Find<StoreUI>("StoreUI(Clone)").OpenStoreFront(StoreFrontType.Features);
             Engine.Run(0.1f);
-            Assert.Equal("Remove Ads $2.99", TextOf("Features/com.dalrelia.runner.remove_ads/Label"));
+            Assert.Equal("Remove Ads $2.99", TextOf("Features/com.standin.game.remove_ads/Label"));
             Billing.ApproveNextPurchase();
-            Click("com.dalrelia.runner.remove_ads");
+            Click("com.standin.game.remove_ads");
             Assert.Equal(AdStatus.Disabled, Saved().AdStatus);
 
             Click("StoreUI(Clone)/Close");
             Click("Next");
             Click("Unlock");
             Billing.ApproveNextPurchase();
-            Click("com.dalrelia.runner.clams_medium");
+            Click("com.standin.game.clams_medium");
             Assert.Equal("550", TextOf("Currency/Clams"));
             Assert.Equal(550, Saved().Clams);
         }
