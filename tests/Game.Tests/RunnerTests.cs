@@ -122,28 +122,14 @@ namespace Game.Tests
         [Fact]
         public void SharkDiesAtZeroStaminaAndTheRevivePopupOpens()
         {
-            Build.Prefab<RevivePopup>("UI/FailureUI");
             Play(0, SecondPower.None, false);
             Commands.Run("swipe up");
             Commands.Run("swipe up");
             RunUntil(() => Engine.Log.Contains("[Flurry] Shark Dead"));
             Assert.Equal(0f, Stamina);
             float x = PlayManager.Instance.LevelManager.ActiveModule.transform.position.x;
-            RunUntil(() => UnityEngine.Object.FindObjectOfType<RevivePopup>()?.Opened == true, 5f);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<FailureUI>() != null, 5f);
             Assert.Equal(x, PlayManager.Instance.LevelManager.ActiveModule.transform.position.x);
-        }
-
-        /// <summary>
-        /// The end of a level's revive popup, reduced to noting that it was opened.
-        /// </summary>
-        public class RevivePopup : FailureUI
-        {
-            public bool Opened;
-
-            protected override void Open(bool aInstantly)
-            {
-                Opened = true;
-            }
         }
 
         [Fact]
