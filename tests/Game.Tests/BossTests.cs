@@ -50,16 +50,7 @@ namespace Game.Tests
                     Device.Shake();
                 }
                 return Boss != null;
-            });
-        }
-
-        static void RunUntil(Func<bool> aCondition, float aMaxSeconds = 40f)
-        {
-            for (int i = 0; !aCondition(); i++)
-            {
-                Assert.True(i < aMaxSeconds * Engine.FramesPerSecond, "timed out");
-                Engine.Frame();
-            }
+            }, 40f);
         }
 
         /// <summary>
@@ -83,9 +74,9 @@ namespace Game.Tests
             Assert.Contains("[AudioManager] SoundEffects plays swsd_boss_appear_sfx", Engine.Log);
             Assert.True(PlayManager.Instance.LevelUI.BossStaminaUI.gameObject.activeSelf);
             float stamina = PlayManager.Instance.LevelUI.StaminaUI.Stamina;
-            RunUntil(() => Boss.CurrentState == State.Attacking);
+            RunUntil(() => Boss.CurrentState == State.Attacking, 40f);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<LaneIndicator>());
-            RunUntil(() => Boss.CurrentLane != null && Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+            RunUntil(() => Boss.CurrentLane != null && Boss.transform.position.y == Boss.CurrentLane.transform.position.y, 40f);
             Engine.Frame();
             Assert.Equal(stamina - 10f, PlayManager.Instance.LevelUI.StaminaUI.Stamina);
             shark.Invulnerable = true;
@@ -93,14 +84,14 @@ namespace Game.Tests
             while (Boss.Health > 0f)
             {
                 float health = Boss.Health;
-                RunUntil(() => Boss.IsStunned && Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+                RunUntil(() => Boss.IsStunned && Boss.transform.position.y == Boss.CurrentLane.transform.position.y, 40f);
                 SwimTo(Boss.CurrentLane.Index);
                 Commands.Run("tap");
                 Assert.Equal(health - GameManager.Instance.CurrentShark.Chomp, Boss.Health);
                 Assert.Equal(Math.Max(Boss.Health, 0f), PlayManager.Instance.LevelUI.BossStaminaUI.Stamina);
             }
 
-            RunUntil(() => UnityEngine.Object.FindObjectOfType<CompletedUI>() != null);
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<CompletedUI>() != null, 40f);
             Assert.Equal(LevelResult.Success, PlayManager.Instance.CompletionResult);
             Assert.Contains("The Tropics orca is beaten!", Commands.Screen());
             Assert.Contains("[Flurry] Defeated Orca", Engine.Log);
@@ -119,21 +110,21 @@ namespace Game.Tests
             string order = "";
             for (int i = 0; i < 8; i++)
             {
-                RunUntil(() => Boss.CurrentState == State.Attacking);
+                RunUntil(() => Boss.CurrentState == State.Attacking, 40f);
                 Engine.Frame();
                 LaneIndicator[] indicators = UnityEngine.Object.FindObjectsOfType<LaneIndicator>();
                 order += indicators.Length == 3 ? "L" : indicators.Length == 1 ? "A" : "?";
                 if (indicators.Length == 3)
                 {
                     Assert.Equal(new[] { -2f, 0f, 2f }, Array.ConvertAll(indicators, l => l.transform.position.y).OrderBy(y => y));
-                    RunUntil(() => Boss.CurrentState == State.Immobilized);
+                    RunUntil(() => Boss.CurrentState == State.Immobilized, 40f);
                     Assert.Equal(3, Boss.CurrentLane.Index);
-                    RunUntil(() => UnityEngine.Object.FindObjectOfType<LaneDebris>() != null);
-                    RunUntil(() => Boss.IsStunned);
+                    RunUntil(() => UnityEngine.Object.FindObjectOfType<LaneDebris>() != null, 40f);
+                    RunUntil(() => Boss.IsStunned, 40f);
                     Assert.InRange(Boss.CurrentLane.Index, 2, 4);
                     Assert.True(Boss.transform.Find("Chomp Indicator").gameObject.activeSelf);
                 }
-                RunUntil(() => Boss.CurrentState == State.Active);
+                RunUntil(() => Boss.CurrentState == State.Active, 40f);
             }
             Assert.Equal("AAALAAAL", order);
         }
@@ -148,7 +139,7 @@ namespace Game.Tests
             RunUntil(() => Boss.transform.position.y == 2f, 3f);
             RunUntil(() => Boss.IsStunned, 20f);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<IceWall>(), w => !w.GetComponent<BoxCollider2D>().enabled);
-            RunUntil(() => Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+            RunUntil(() => Boss.transform.position.y == Boss.CurrentLane.transform.position.y, 40f);
             float health = Boss.Health;
             Commands.Run("tap 10 10");
             Engine.Run(1f);
@@ -191,7 +182,7 @@ namespace Game.Tests
             GameManager.Instance.UserData.HasBeatenTropics = true;
             GameManager.Instance.UserData.HasBeatenArctic = true;
             ReachBoss(true);
-            RunUntil(() => Boss.IsStunned && Boss.transform.position.y == Boss.CurrentLane.transform.position.y);
+            RunUntil(() => Boss.IsStunned && Boss.transform.position.y == Boss.CurrentLane.transform.position.y, 40f);
             Vector3 weakpoint = Camera.main.WorldToScreenPoint(Boss.GetComponentInChildren<BossWeakpoint>().transform.position);
             Commands.Run("tap " + weakpoint.x + " " + weakpoint.y);
             RunUntil(() => UnityEngine.Object.FindObjectOfType<BossDefeatedMessageUI>() != null, 5f);

@@ -30,7 +30,7 @@ namespace Game.Tests
         /// <summary>
         /// Frames until aCondition, shaking free of every net as a player would.
         /// </summary>
-        static void RunUntil(Func<bool> aCondition, float aMaxSeconds = 40f)
+        static new void RunUntil(Func<bool> aCondition, float aMaxSeconds = 40f)
         {
             for (int i = 0; !aCondition(); i++)
             {

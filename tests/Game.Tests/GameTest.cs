@@ -33,6 +33,18 @@ namespace Game.Tests
             Host.Scenes.Register();
         }
 
+        /// <summary>
+        /// Runs frames until aCondition holds, failing past aMaxSeconds of game time.
+        /// </summary>
+        protected static void RunUntil(Func<bool> aCondition, float aMaxSeconds = 30f)
+        {
+            for (int i = 0; !aCondition(); i++)
+            {
+                Assert.True(i < aMaxSeconds * Engine.FramesPerSecond, "timed out");
+                Engine.Frame();
+            }
+        }
+
         public void Dispose()
         {
             Engine.Reset();

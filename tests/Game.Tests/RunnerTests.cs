@@ -58,15 +58,6 @@ namespace Game.Tests
             return Build.Set(item, aFields);
         }
 
-        static void RunUntil(Func<bool> aCondition, float aMaxSeconds = 30f)
-        {
-            for (int i = 0; !aCondition(); i++)
-            {
-                Assert.True(i < aMaxSeconds * Engine.FramesPerSecond, "timed out");
-                Engine.Frame();
-            }
-        }
-
         [Fact]
         public void SharkSwimsEatsHitsBreaksANetUsesPowersPausesAndCompletesTheLevel()
         {
