@@ -24,12 +24,7 @@ namespace Game.Tests
         /// </summary>
         void Play(string aLevel, LevelEnvironment aEnvironment, int aShark, int aSharkLevel = 3)
         {
-            Singleton<GameManager>.Instance.Initialize();
-            new GameObject("HighscoreManager").AddComponent<HighscoreManager>();
-            GameManager.Instance.CurrentShark = GameManager.Instance.Sharks[aShark];
-            GameManager.Instance.CurrentShark.Level = aSharkLevel;
-            GameManager.Instance.SetLevel(aLevel, aEnvironment);
-            SceneManager.LoadScene(GameManager.PlayScene);
+            LoadLevel(aLevel, aEnvironment, aShark, aSharkLevel);
             Engine.Run(3.2f);
             shark = PlayManager.Instance.PlayerController;
         }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -31,6 +33,20 @@ namespace Game.Tests
             Engine.PersistentDataPath = DataPath;
             Host.Assets.Register();
             Host.Scenes.Register();
+        }
+
+        /// <summary>
+        /// The Play scene on aLevel with the shark of index aShark at aSharkLevel, as the menus
+        /// leave GameManager (the Main Menu's HighscoreManager included).
+        /// </summary>
+        protected static void LoadLevel(string aLevel, LevelEnvironment aEnvironment, int aShark, int aSharkLevel)
+        {
+            GameManager.Instance.Initialize();
+            new GameObject("HighscoreManager").AddComponent<HighscoreManager>();
+            GameManager.Instance.CurrentShark = GameManager.Instance.Sharks[aShark];
+            GameManager.Instance.CurrentShark.Level = aSharkLevel;
+            GameManager.Instance.SetLevel(aLevel, aEnvironment);
+            SceneManager.LoadScene(GameManager.PlayScene);
         }
 
         /// <summary>

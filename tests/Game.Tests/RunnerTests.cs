@@ -30,13 +30,8 @@ namespace Game.Tests
         /// </summary>
         void Play(int aSharkLevel = 0, SecondPower aPower = SecondPower.None, bool aHoldLevel = true)
         {
-            Singleton<GameManager>.Instance.Initialize();
-            new GameObject("HighscoreManager").AddComponent<HighscoreManager>();
-            GameManager.Instance.CurrentShark = GameManager.Instance.Sharks[0];
-            GameManager.Instance.CurrentShark.Level = aSharkLevel;
             GameManager.Instance.sPower = aPower;
-            GameManager.Instance.SetLevel("Tropics_01", LevelEnvironment.Tropics);
-            SceneManager.LoadScene(GameManager.PlayScene);
+            LoadLevel("Tropics_01", LevelEnvironment.Tropics, 0, aSharkLevel);
             Engine.Frame();
             Assert.Contains("Count: 3", Commands.Screen());
             Engine.Run(3.1f);
