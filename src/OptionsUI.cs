@@ -119,6 +119,7 @@ public class OptionsUI : BasePopupUI
 
 	public void ReturnToMainMenu()
 	{
+		Singleton<GameManager>.Instance.Paused = false;
 		Singleton<LoadingManager>.Instance.LoadScene("Main Menu");
 	}
 

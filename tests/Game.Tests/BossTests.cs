@@ -94,6 +94,7 @@ namespace Game.Tests
             Singleton<GameManager>.Instance.Initialize();
             Assert.True(GameManager.Instance.UserData.GetLevelData("Tropics_10").BossDefeated);
             Assert.True(GameManager.Instance.UserData.HasBeatenTropics);
+            Assert.True(GameManager.Instance.UserData.GetLevelData("Arctic_01").Unlocked);
         }
 
         [Fact]

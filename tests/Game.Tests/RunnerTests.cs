@@ -77,6 +77,15 @@ namespace Game.Tests
 
             RunUntil(() => shark.Score > 0);
             Assert.Contains("Score: 10", Commands.Screen());
+            Commands.Run("pause");
+            int score = shark.Score;
+            float stamina = Stamina;
+            Engine.Run(3f);
+            Assert.Equal(score, shark.Score);
+            Assert.Equal(stamina, Stamina);
+            Commands.Run("resume");
+            Assert.Contains("Title: Paused", Commands.Screen());
+            Commands.Run("key Escape");
 
             Commands.Run("click Ability");
             Assert.Equal(1, shark.ShieldStrength);

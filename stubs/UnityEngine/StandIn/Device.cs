@@ -13,6 +13,8 @@ namespace UnityEngine.StandIn
 		public static Vector3 Acceleration { get; set; } = new Vector3(0f, 0f, -1f);
 		public static NetworkReachability Reachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool SocialSignInFails { get; set; }
+		// While the application is paused no game frame runs.
+		public static bool Paused { get; private set; }
 		public static int ScreenWidth { get; set; } = 1920;
 		public static int ScreenHeight { get; set; } = 1080;
 
@@ -91,6 +93,7 @@ namespace UnityEngine.StandIn
 
 		public static void SetPause(bool aPause)
 		{
+			Paused = aPause;
 			Engine.Broadcast("OnApplicationPause", aPause);
 		}
 
@@ -124,6 +127,7 @@ namespace UnityEngine.StandIn
 			Acceleration = new Vector3(0f, 0f, -1f);
 			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			SocialSignInFails = false;
+			Paused = false;
 			ScreenWidth = 1920;
 			ScreenHeight = 1080;
 		}

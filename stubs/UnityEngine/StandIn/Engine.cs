@@ -122,6 +122,10 @@ namespace UnityEngine.StandIn
 
 		public static void Frame()
 		{
+			if (Device.Paused)
+			{
+				return;
+			}
 			inFrame = true;
 			try
 			{
