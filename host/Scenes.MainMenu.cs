@@ -11,11 +11,15 @@ namespace Host
         static void BuildMainMenu()
         {
             new GameObject("HighscoreManager").AddComponent<HighscoreManager>();
-            Build.Set(new GameObject("LocalPushManager").AddComponent<LocalPushManager>(),
-                "morningPrizePushMessages", new[] { "Good morning! Your daily prize is waiting." },
-                "eveningPrizePushMessages", new[] { "Your daily prize is still waiting. Claim it before midnight!" },
-                "notOpenedAppPushMessages", new[] { "The sharks miss you! Come back for a swim." },
-                "initialUpgradePushMessages", new[] { "Spend your shark points on an upgrade!" });
+            // One reminder manager, from the first scene on: it lives on across scene loads.
+            if (Object.FindObjectOfType<LocalPushManager>() == null)
+            {
+                Build.Set(new GameObject("LocalPushManager").AddComponent<LocalPushManager>(),
+                    "morningPrizePushMessages", new[] { "Good morning! Your daily prize is waiting." },
+                    "eveningPrizePushMessages", new[] { "Your daily prize is still waiting. Claim it before midnight!" },
+                    "notOpenedAppPushMessages", new[] { "The sharks miss you! Come back for a swim." },
+                    "initialUpgradePushMessages", new[] { "Spend your shark points on an upgrade!" });
+            }
 
             MainMenuManager manager = new GameObject("MainMenuManager").AddComponent<MainMenuManager>();
             Transform ui = Build.Object("Main Menu UI").transform;

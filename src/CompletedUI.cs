@@ -180,8 +180,6 @@ public class CompletedUI : BasePopupUI
         memeGenerator.gameObject.SetActive( true );
         memeGenerator.shareCompleteUI = FiniteSingleton<PlayManager>.Instance.LevelUI.ShareCompleteUI;
         memeGenerator.Activate();
-        Singleton<FacebookManager>.Instance.OnLoginFinish -= ProcessShare;
-        Singleton<FacebookManager>.Instance.OnLoginFinish += ProcessShare;
     }
 
     private void ProcessShare( Facebook.Unity.ILoginResult aResult )

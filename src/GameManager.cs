@@ -147,7 +147,7 @@ public class GameManager : Singleton<GameManager>
 	{
 		get
 		{
-			return currentShark;
+			return currentShark ?? sharks[0];
 		}
 		set
 		{
@@ -159,7 +159,7 @@ public class GameManager : Singleton<GameManager>
 	{
 		get
 		{
-			return Array.FindIndex(sharks, (s) => { return s.ID == currentShark.ID; });
+			return Array.FindIndex(sharks, (s) => { return s.ID == CurrentShark.ID; });
 		}
 	}
 

@@ -56,9 +56,13 @@ namespace Game.Tests
             Assert.Equal(RegistrationStatus.Accepted, GameManager.Instance.UserData.NotificationsStatus);
             Assert.Contains("\"notificationsStatus\": 1", File.ReadAllText(Path.Combine(DataPath, "UserData.gls")));
 
+            // Back to the main menu first: each reminder is still scheduled once.
+            LoadingManager.Instance.LoadScene(GameManager.MainMenuScene);
+            Engine.Run(1.5f);
             Device.SetFocus(false);
             Assert.NotEmpty(Scheduled);
             Assert.Contains(Scheduled, s => s == 3 * 86400);
+            Assert.Equal(Scheduled.Length, Pushwoosh.Instance.LocalNotifications.Select(n => n.Text + n.Seconds).Distinct().Count());
             Device.SetFocus(true);
             Assert.Empty(Scheduled);
 
