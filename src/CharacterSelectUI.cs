@@ -109,9 +109,11 @@ public class CharacterSelectUI : BasePopupUI
             GameManager.Instance.UserData.UpdateSharkData(GameManager.Instance.CurrentShark);
 
             // When the confirmation screen is already open the character screen just closes back
-            // to it; otherwise the level screen is shown.
+            // to it, which then shows the chosen shark; otherwise the level screen is shown.
             if (FiniteSingleton<SelectionSceneManager>.Instance.SceneUI.ConfirmationUI != null && FiniteSingleton<SelectionSceneManager>.Instance.SceneUI.ConfirmationUI.Active)
             {
+                FiniteSingleton<SelectionSceneManager>.Instance.SceneUI.ConfirmationUI.CharacterName.UpdateText(GameManager.Instance.CurrentShark.ID);
+                FiniteSingleton<SelectionSceneManager>.Instance.SceneUI.ConfirmationUI.CharacterIcon.sprite = GameManager.Instance.CurrentShark.Icon;
                 FiniteSingleton<SelectionSceneManager>.Instance.SceneUI.DisplayCharacterUI(false);
             }
             else

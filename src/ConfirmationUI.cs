@@ -59,6 +59,11 @@ public class ConfirmationUI : BasePopupUI
     {
         get { return characterIcon; }
     }
+
+    public TextElement CharacterName
+    {
+        get { return characterName; }
+    }
     
     public MapLevelNode LevelNode
     {

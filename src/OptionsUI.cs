@@ -128,8 +128,8 @@ public class OptionsUI : BasePopupUI
 		if(this.processingUI == null)
 		{
 			this.processingUI = GameObject.Instantiate(Resources.Load<ProcessingUI>(this.processingUIPath));
+			this.processingUI.DisplayProcessing();
 		}
-		this.processingUI.DisplayProcessing();
 
 		this.processingUI.OnCancelSelected += this.RetryRestoration;
 		this.processingUI.OnContinueSelected += this.CancelRestoration;
@@ -236,6 +236,8 @@ public class OptionsUI : BasePopupUI
 			{
 				yield return null;
 			}
+
+			Singleton<GameManager>.Instance.SaveUserData();
 		}
 
 		Singleton<InternetConnectivityManager>.Instance.Dialog.Close(false);
@@ -270,7 +272,7 @@ public class OptionsUI : BasePopupUI
 	{
 		this.mainMenuButton.gameObject.SetActive(Singleton<LoadingManager>.Instance.ActiveScene.name != "Main Menu");
 		this.rateAppButton.gameObject.SetActive(Singleton<GameManager>.Instance.UserData.IsOfAge);
-		this.restorePurchasesButton.gameObject.SetActive(true);
+		this.restorePurchasesButton.gameObject.SetActive(false);
         this.UpdateSignInButton();
 
 		base.Open(aInstantly);

@@ -23,7 +23,6 @@ namespace Resource
 
         private GameProduct[] gameProducts;
         private IStoreController storeController;
-        private IExtensionProvider storeExtensions;
 
         public event Action<GameProduct> OnPurchaseComplete;
         public event Action<GameProduct> OnPurchaseFailure;
@@ -93,17 +92,11 @@ namespace Resource
         }
 
         /// <summary>
-        /// Asks the store for earlier purchases; OnPurchaseRestored tells whether it answered.
+        /// Google Play hands earlier purchases to ProcessPurchase when the store initializes, so the
+        /// Android build has nothing to ask for (OptionsUI hides the restore button).
         /// </summary>
         public void RestorePurchases()
         {
-            if (storeExtensions == null)
-            {
-                RaisePurchaseRestored(false);
-                return;
-            }
-
-            storeExtensions.GetExtension<IGooglePlayStoreExtensions>().RestoreTransactions(RaisePurchaseRestored);
         }
 
         #endregion
@@ -113,7 +106,6 @@ namespace Resource
         public void OnInitialized(IStoreController aController, IExtensionProvider aExtensions)
         {
             storeController = aController;
-            storeExtensions = aExtensions;
         }
 
         public void OnInitializeFailed(InitializationFailureReason aError)
@@ -146,14 +138,6 @@ namespace Resource
             if (OnPurchaseFailure != null)
             {
                 OnPurchaseFailure(aProduct);
-            }
-        }
-
-        private void RaisePurchaseRestored(bool aSuccess)
-        {
-            if (OnPurchaseRestored != null)
-            {
-                OnPurchaseRestored(aSuccess);
             }
         }
 

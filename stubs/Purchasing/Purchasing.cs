@@ -1,7 +1,6 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing) and the Google Play billing behind it. The store
-// answers unpaid: every purchase fails and a restore finds no receipts, unless a test itself calls
-// StandIn.Billing.ApproveNextPurchase(). Initialization waits until the device is online, as
-// Unity IAP does; answers come on a later frame.
+// answers unpaid: every purchase fails, unless a test itself calls StandIn.Billing.ApproveNextPurchase().
+// Initialization waits until the device is online, as Unity IAP does; answers come on a later frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -136,18 +135,8 @@ namespace UnityEngine.Purchasing
         void InitiatePurchase(string productId);
     }
 
-    public interface IStoreExtension
-    {
-    }
-
-    public interface IGooglePlayStoreExtensions : IStoreExtension
-    {
-        void RestoreTransactions(Action<bool> callback);
-    }
-
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
     }
 
     public static class UnityPurchasing
@@ -169,7 +158,7 @@ namespace UnityEngine.Purchasing.StandIn
     /// <summary>
     /// The store behind one initialization: controller and extensions.
     /// </summary>
-    public class Billing : IStoreController, IExtensionProvider, IGooglePlayStoreExtensions
+    public class Billing : IStoreController, IExtensionProvider
     {
         private static bool approveNext;
         private readonly IStoreListener listener;
@@ -216,23 +205,6 @@ namespace UnityEngine.Purchasing.StandIn
                     Engine.WriteLog("[Billing] Purchased " + productId);
                     listener.ProcessPurchase(new PurchaseEventArgs(product));
                 }
-            });
-        }
-
-        public T GetExtension<T>() where T : IStoreExtension
-        {
-            return (T)(object)this;
-        }
-
-        /// <summary>
-        /// Finds no earlier purchases: succeeds online, fails offline.
-        /// </summary>
-        public void RestoreTransactions(Action<bool> callback)
-        {
-            Later.Call(() =>
-            {
-                Engine.WriteLog("[Billing] Restore " + (Later.Offline ? "failed" : "found no purchases"));
-                callback(!Later.Offline);
             });
         }
 

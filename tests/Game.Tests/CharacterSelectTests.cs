@@ -145,6 +145,15 @@ namespace Game.Tests
             Assert.True(Shown("LevelSelect"));
             Assert.False(Shown("CharacterSelect"));
 
+            // A shark chosen from the level confirmation shows there at once.
+            Click("Tropics_01");
+            Click("Character");
+            Click("Next");
+            Click("Select");
+            Assert.Equal("Blue", TextOf("Shark"));
+            Assert.Same(Shark("Blue").Icon, Find<Image>("SharkIcon").sprite);
+            Click("Close");
+
             Device.PressKey(KeyCode.Escape);
             Engine.Run(0.2f);
             Assert.True(LoadingManager.Instance.LoadingOperationExists("Main Menu"));

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Resource;
 using Resource.Data;
 using UnityEngine;
@@ -58,6 +59,7 @@ namespace Game.Tests
             Engine.Run(0.5f);
             Assert.Equal(Service.GooglePlay, game.UserData.LinkedService);
             Assert.True(Shows("SignOut") && !Shows("SignIn"));
+            Assert.Contains("\"linkedService\": 2", File.ReadAllText(Path.Combine(DataPath, "UserData.gls")));
 
             Click("RateApp");
             Assert.Contains("OpenURL: http://play.google.com/store/apps/details?id=" + Application.identifier, Engine.Log);
@@ -94,34 +96,6 @@ namespace Game.Tests
             Redeem("JAWSOME");
             Assert.Equal("Code already redeemed", Find("Error").text);
 
-        }
-
-        [Fact]
-        public void RestoreFindsNothingToCreditAndAFailedRestoreCanBeRetriedOrCancelled()
-        {
-            GameManager game = StartMenu();
-            Click("Close");
-            Click("Options");
-            int points = game.UserData.SharkPoints;
-            Click("RestorePurchases");
-            Assert.Contains("[Billing] Restore found no purchases", Engine.Log);
-            Assert.False(Shows("ProcessingUI(Clone)"));
-            Assert.Equal(points, game.UserData.SharkPoints);
-
-            Device.Offline = true;
-            Click("RestorePurchases");
-            Assert.Equal("Unable to restore purchases. Please try again!", Find("Message").text);
-            Click("Retry");
-            Assert.True(Shows("Error"));
-            Device.Offline = false;
-            Click("Retry");
-            Assert.False(Shows("ProcessingUI(Clone)"));
-
-            Device.Offline = true;
-            Click("RestorePurchases");
-            Click("Continue");
-            Assert.False(Shows("ProcessingUI(Clone)"));
-            Assert.Equal(points, game.UserData.SharkPoints);
         }
     }
 }
