@@ -20,6 +20,11 @@ public class AbilityUI : BaseUI
 
     private SpriteStates buttonIconStates;
 
+    /// <summary>
+    /// The click action Initialize added, taken off again on reset.
+    /// </summary>
+    private UnityEngine.Events.UnityAction onClickAction;
+
     public bool IsOnCooldown
     {
         get
@@ -50,6 +55,7 @@ public class AbilityUI : BaseUI
 
         if( aOnClickAction != null )
         {
+            onClickAction = aOnClickAction;
             button.onClick.AddListener( aOnClickAction );
         }
     }
@@ -75,6 +81,7 @@ public class AbilityUI : BaseUI
 
         if( aOnClickAction != null )
         {
+            onClickAction = aOnClickAction;
             button.onClick.AddListener( aOnClickAction );
         }
     }
@@ -116,7 +123,9 @@ public class AbilityUI : BaseUI
     {
         cooldown.Reset();
 
-        // Detaches ClearCooldown so a later Initialize does not attach it a second time.
+        // Detaches what Initialize attached so a later Initialize does not attach it a second time.
         cooldown.OnCooldownComplete -= ClearCooldown;
+        cooldown.OnCooldownComplete -= RemoveAfterCooldown;
+        button.onClick.RemoveListener( onClickAction );
     }
 }

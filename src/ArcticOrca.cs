@@ -284,8 +284,8 @@ public class ArcticOrca : Boss
             do
             {
                 // Random.Range on ints excludes the upper bound, so this picks Index-1, Index or
-                // Index+1. With Index 3 the array slot is 1, 2 or 3.
-                index = Random.Range(currentLane.Index - 1, currentLane.Index + 2);
+                // Index+1, kept within the module's lanes. With Index 3 the array slot is 1, 2 or 3.
+                index = Mathf.Clamp(Random.Range(currentLane.Index - 1, currentLane.Index + 2), 1, module.Lanes.Length);
             }
             while (!aIncludeCurrentLane && (currentLane.Index == index));
 

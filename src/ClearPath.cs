@@ -50,9 +50,8 @@ public class ClearPath : Ability
 
     protected override IEnumerator ProcessAbility()
     {
-        // Depends on particleSystem even though Activate allows it to be null; the wait equals one
-        // particle cycle.
-        yield return new WaitForSeconds(particleSystem.main.duration);
+        // The wait equals one particle cycle, and none when there is no particle system.
+        yield return new WaitForSeconds(particleSystem != null ? particleSystem.main.duration : 0f);
 
         Deactivate();
     }

@@ -178,7 +178,7 @@ public class DebrisSpawnManager : MonoBehaviour
     /// <summary>
     /// Spawns all pieces of one entry at once, waits, then chains the next entry as a new
     /// coroutine. After the last entry of a stage, it moves to the next stage, wrapping to 0, and
-    /// switches spawning off until something turns it on again.
+    /// switches spawning off until something turns it on again. Switching it off stops the chain.
     /// </summary>
     IEnumerator SpawnDebris(DebrisSpawn spawn)
     {
@@ -241,6 +241,7 @@ public class DebrisSpawnManager : MonoBehaviour
         }
         else
         {
+            StopAllCoroutines();
         }
     }
 

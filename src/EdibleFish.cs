@@ -49,7 +49,7 @@ public class EdibleFish : DalreLia.Runner.Collectible {
             SpriteAnimationSet asSet = spriteAnimationSets[UnityEngine.Random.Range(0,spriteAnimationSets.Length)];
             // A null controller or sprite in a set keeps whatever the prefab already had, so a set
             // can override only one of the two.
-            if(asSet.AnimationController != null){
+            if(animator != null && asSet.AnimationController != null){
                 animator.runtimeAnimatorController = asSet.AnimationController;
             }
             if(asSet.Sprite != null){

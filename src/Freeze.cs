@@ -22,6 +22,11 @@ public class Freeze : Ability
     List<SplineTraveler> splineList;
     List < float > splineTimeList;
 
+    /// <summary>
+    /// The one MoveFish loop that pushes the tracked travelers.
+    /// </summary>
+    Coroutine moveCoroutine;
+
     public override void Activate(bool aAnimate = false)
     {
         base.Activate(false);
@@ -45,10 +50,13 @@ public class Freeze : Ability
         float time = 0;
         Singleton<AudioManager>.Instance.PlaySoundEffectOneShot("swsd_boss_crash_ice_sfx");
 
-        // Lists are rebuilt per activation, so MoveFish after Deactivate only moves travelers
-        // caught by the latest freeze.
-        splineList = new List<SplineTraveler>();
-        splineTimeList = new List<float>();
+        // Lists are kept across activations, so travelers of a replaced freeze, or still pushed
+        // after an earlier one, stay tracked for MoveFish.
+        if (splineList == null)
+        {
+            splineList = new List<SplineTraveler>();
+            splineTimeList = new List<float>();
+        }
 
         // Runs at least one frame even when duration is zero, rescanning the area each frame so
         // newcomers are frozen too.
@@ -158,8 +166,11 @@ public class Freeze : Ability
             }
 
             // Started before base.Deactivate, which this coroutine must survive; it keeps running
-            // until every tracked traveler is destroyed.
-            StartCoroutine(MoveFish());
+            // until every tracked traveler is destroyed. It replaces an earlier loop, so each
+            // traveler is pushed once a frame.
+            if (moveCoroutine != null)
+                StopCoroutine(moveCoroutine);
+            moveCoroutine = StartCoroutine(MoveFish());
             base.Deactivate();
         }
     }

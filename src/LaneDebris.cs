@@ -86,9 +86,9 @@ public class LaneDebris : PoolableObject
 
         do
         {
-            // velocity.y is sampled from -50 to -1, so time decreases and the loop exits after the
-            // first frame, which then snaps the piece to the lane's y.
-            time += velocity.y * 5 * Time.deltaTime;
+            // Time grows with the size of velocity.y, whatever its sign, and the piece is then
+            // snapped to the lane's y.
+            time += Mathf.Abs(velocity.y) * 5 * Time.deltaTime;
             transform.position = new Vector3(transform.position.x, 
                                              Mathf.Lerp(transform.position.y, lane.transform.position.y, time), 
                                              transform.position.z);
@@ -109,22 +109,24 @@ public class LaneDebris : PoolableObject
 
         do
         {
-            // velocity.y is negative, so time drops below 0 and the loop ends after one frame.
-            time += velocity.y * Time.deltaTime;
+            // Time grows with the size of velocity.y, whatever its sign, until the piece is 5 units
+            // forward.
+            time += Mathf.Abs(velocity.y) * Time.deltaTime;
             transform.position = new Vector3(Mathf.Lerp(transform.position.x, oldPosition.x - 5, time),
                                  transform.position.y,
                                  transform.position.z);
             yield return null;
         }
-        while (time > 0);
+        while (time < 1f);
     }
 
     /// <summary>
-    /// Only rotates the child sprite. Movement is handled by ProcessFalling.
+    /// Only rotates the child sprite, with a velocity of its own. Movement is handled by
+    /// ProcessFalling.
     /// </summary>
     IEnumerator ProcessSpinning()
     {
-        velocity = startingVelocity.Random();
+        Vector2 velocity = startingVelocity.Random();
         float sinkRate = sinkingSpeed.Random();
         while (true)
         {

@@ -42,16 +42,17 @@ public class LerpFlash : MonoBehaviour
         float lCurrentTime = 0f;
 
         // speed scales the duration: at speed 1 each flash lasts about 0.08 seconds, with
-        // 0.04-second gaps between flashes.
+        // 0.04-second gaps between flashes. The flash material is set on the shared asset, since
+        // reading the renderer's material would clone it on every flash.
         while (lCurrentTime < 0.08f)
         {
             lCurrentTime += Time.deltaTime * speed;
 
-            orcaSprite.material.SetFloat("_FlashAmount", Mathf.Lerp(lStart, endOpacity , lCurrentTime));
+            flashMaterial.SetFloat("_FlashAmount", Mathf.Lerp(lStart, endOpacity , lCurrentTime / 0.08f));
             yield return null;
         }
 
-        orcaSprite.material.SetFloat("_FlashAmount", endOpacity);
+        flashMaterial.SetFloat("_FlashAmount", endOpacity);
 
         Debug.Log("Reset");
 

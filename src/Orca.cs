@@ -270,12 +270,12 @@ public class Orca : Boss
             int index = 0;
             do
             {
-                index = Random.Range(currentLane.Index - 1, currentLane.Index + 2);
+                index = Mathf.Clamp(Random.Range(currentLane.Index - 1, currentLane.Index + 2), 1, PlayManager.Instance.LevelManager.ActiveModule.Lanes.Length);
             }
             while (!aIncludeCurrentLane && (currentLane.Index == index));
 
-            // Same sampling as ArcticOrca: one of Index-1, Index or Index+1, converted to a
-            // 0-based slot.
+            // Same sampling as ArcticOrca: one of Index-1, Index or Index+1 within the module's
+            // lanes, converted to a 0-based slot.
             return PlayManager.Instance.LevelManager.ActiveModule.Lanes[index - 1];
         }
 

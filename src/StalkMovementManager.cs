@@ -31,6 +31,11 @@ public class StalkMovementManager : MonoBehaviour {
 		movementList = new List<Lane> ();
 		currentBoss = (ArcticOrca)GameObject.FindObjectOfType (typeof(ArcticOrca));
 	}
+
+	void OnDestroy ()
+	{
+		PlayerController.OnLaneSwitchBegin -= ProcessMovementQueue;
+	}
 	
 
 

@@ -26,9 +26,8 @@ public class StaminaBoost : Ability
 
     protected override IEnumerator ProcessAbility()
     {
-        // Needs particleSystem even though Activate checks it for null; the wait is one particle
-        // cycle.
-        yield return new WaitForSeconds(particleSystem.main.duration);
+        // The wait is one particle cycle, and none when there is no particle system.
+        yield return new WaitForSeconds(particleSystem != null ? particleSystem.main.duration : 0f);
 
         Deactivate();
     }

@@ -245,13 +245,15 @@ public class SunkenCityOrca : Boss
 		iDebris.EdgeForward(iSpawn);
 		iDebris.MoveIntoPlace(iSpawn);
 
-		// This loop never yields, so Time.deltaTime stays the same and the debris is dislodged in
-		// the same frame.
-		for (float elapsed = 0f; elapsed < delay; elapsed += Time.deltaTime)
-		{
-		}
+		// The piece waits out the delay on its own object, so a repool also cancels the wait.
+		iDebris.StartCoroutine(DislodgeAfterDelay(iDebris, delay));
+	}
 
-		iDebris.Dislodge();
+	private IEnumerator DislodgeAfterDelay(LaneDebris aDebris, float aDelay)
+	{
+		yield return new WaitForSeconds(aDelay);
+
+		aDebris.Dislodge();
 	}
 
 	public override void DebrisSpawnListener(bool val)
@@ -389,8 +391,8 @@ public class SunkenCityOrca : Boss
 		do
 		{
 			// Random.Range with ints excludes the upper bound, so this returns Index-1, Index or
-			// Index+1 (1-based); the edge lanes can produce 0 or a number past the last lane.
-			laneNumber = Random.Range(currentLane.Index - 1, currentLane.Index + 2);
+			// Index+1 (1-based), kept within the module's lanes.
+			laneNumber = Mathf.Clamp(Random.Range(currentLane.Index - 1, currentLane.Index + 2), 1, FiniteSingleton<PlayManager>.Instance.LevelManager.ActiveModule.Lanes.Length);
 		}
 		while (!aIncludeCurrentLane && currentLane.Index == laneNumber);
 

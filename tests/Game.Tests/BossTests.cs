@@ -149,6 +149,12 @@ namespace Game.Tests
             Assert.False(Boss.IsStunned);
             Assert.False(Boss.transform.Find("Chomp Indicator").gameObject.activeSelf);
             RunUntil(() => Boss.CurrentState == State.Active, 3f);
+
+            // The fight again after the scene reloads: only the new orca follows the shark.
+            Play("Arctic_10", LevelEnvironment.Arctic, 1);
+            ReachBoss(true);
+            SwimTo(2);
+            Assert.DoesNotContain(Engine.Log, l => l.Contains("Coroutine couldn't be started"));
         }
 
         [Fact]
