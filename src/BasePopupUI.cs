@@ -141,15 +141,18 @@ public class BasePopupUI : BaseUI
     IEnumerator ProcessActiveLifetime( float aLifetime )
     {
         yield return new WaitForSeconds( aLifetime );
+        lifetimeCoroutine = null;
         Close( false );
     }
 
     public void EndLifetime()
     {
-        // The handle is never cleared, so after any timed activation this still closes the popup.
+        // The handle is cleared when the lifetime expires or ends here, so only a running timer
+        // closes the popup.
         if( lifetimeCoroutine != null )
         {
             StopCoroutine( lifetimeCoroutine );
+            lifetimeCoroutine = null;
             Close( false );
         }        
     }

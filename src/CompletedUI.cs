@@ -252,7 +252,7 @@ public class CompletedUI : BasePopupUI
         float time = 0.0f;
         do
         {
-            time = Time.deltaTime + aIncrementAcceleration;
+            time += Time.deltaTime + aIncrementAcceleration;
             if( aIncrementAcceleration > 0f )
             {
                 aIncrementAcceleration += Time.deltaTime * aIncrementAcceleration;

@@ -149,10 +149,13 @@ public class FailureUI : BasePopupUI
         // Unsubscribes first, so one ad ending revives the player only once.
         Singleton<AdManager>.Instance.OnVideoAdEnded -= FinishAd;
 
-        //Revive player and close UI
-        FiniteSingleton<PlayManager>.Instance.Revive();
+        //Revive player and close UI, only for an ad watched to its end; else the popup stays open
+        if( aInCompletedView )
+        {
+            FiniteSingleton<PlayManager>.Instance.Revive();
 
-        Close( false );
+            Close( false );
+        }
     }
 
     private void OpenStore()

@@ -525,11 +525,11 @@ public class GameManager : Singleton<GameManager>
 			// Adds a fixed 5000 clams and 50000 shark points.
 			userData.Clams += 5000;
 			userData.SharkPoints += 50000;
-			if(FiniteSingleton<CurrencyUI>.Instance.Clams.Root != null)
+			if(FiniteSingleton<CurrencyUI>.Instance != null && FiniteSingleton<CurrencyUI>.Instance.Clams.Root != null)
 			{
 				FiniteSingleton<CurrencyUI>.Instance.Clams.UpdateAmount(userData.Clams, false);
 			}
-			if(FiniteSingleton<CurrencyUI>.Instance.SharkPoints.Root != null)
+			if(FiniteSingleton<CurrencyUI>.Instance != null && FiniteSingleton<CurrencyUI>.Instance.SharkPoints.Root != null)
 			{
 				FiniteSingleton<CurrencyUI>.Instance.SharkPoints.UpdateAmount(userData.SharkPoints, false);
 			}

@@ -9,7 +9,7 @@ public class HighscoreManager : MonoBehaviour
 {
 	public static HighscoreManager instance;
 
-	Dictionary<string, int> highscoreDictionary;
+	Dictionary<string, int> highscoreDictionary = new Dictionary<string, int>();
 	bool activated;
 
 	#region Properties
@@ -19,7 +19,7 @@ public class HighscoreManager : MonoBehaviour
 		get
 		{
 			if(instance == null)
-				instance = new HighscoreManager();
+				instance = new GameObject("HighscoreManager").AddComponent<HighscoreManager>();
 			return instance;
 		}
 	}
@@ -34,7 +34,7 @@ public class HighscoreManager : MonoBehaviour
 
 	#endregion
 	/// <summary>
-	/// Only the first instance claims the static field; any later one destroys this component.
+	/// Only the first instance claims the static field; any later one destroys its game object.
 	/// </summary>
 	void Awake()
 	{
@@ -47,7 +47,7 @@ public class HighscoreManager : MonoBehaviour
 			}
 			else
 			{
-				Destroy(this);
+				Destroy(gameObject);
 			}
 			DontDestroyOnLoad(this);
 		}
@@ -74,9 +74,8 @@ public class HighscoreManager : MonoBehaviour
 						}
 					}
 				}
-				// Add throws on a repeated level ID, so the warning above is followed by an
-				// exception rather than a skip.
-				highscoreDictionary.Add(levelData.ID, levelData.Highscore);
+				// A repeated level ID overwrites the earlier entry after the warning above.
+				highscoreDictionary[levelData.ID] = levelData.Highscore;
 			}
 			Debug.Log("Highscore Manager - Activation complete!");
 			activated = true;

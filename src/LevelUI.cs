@@ -169,8 +169,8 @@ public class LevelUI : MonoBehaviour
         {
             rewardsUI = Instantiate(Resources.Load<RewardsUI>(rewardsUIPath));
         }
-        // Listeners are added and never removed, so each call adds another close action and all of
-        // them fire on the next close.
+        // The close action of an earlier open is removed, so only this call's action fires.
+        rewardsUI.CloseButton.onClick.RemoveAllListeners();
         rewardsUI.CloseButton.onClick.AddListener(aOnCloseAction);
         rewardsUI.Active = true;
     }

@@ -42,6 +42,11 @@ public class LocalPushManager : MonoBehaviour
     int secondsInADay = 86400;
 
     /// <summary>
+    /// When the upgrade reminder scheduled by this run falls due.
+    /// </summary>
+    System.DateTime upgradePushDate;
+
+    /// <summary>
     /// Push setup runs once. The object survives scene loads, so focus changes are caught on every
     /// scene.
     /// </summary>
@@ -69,10 +74,15 @@ public class LocalPushManager : MonoBehaviour
         }
 
         // Regaining focus drops every pending reminder. Losing focus schedules a fresh set, so
-        // reminders never pile up across sessions.
+        // reminders never pile up across sessions. An upgrade reminder dropped before it fell due
+        // is scheduled again.
         if (aFocus)
         {
             Pushwoosh.Instance.ClearLocalNotifications();
+            if (System.DateTime.Now < upgradePushDate)
+            {
+                Singleton<GameManager>.Instance.UserData.HasPushedAboutUpgrade = false;
+            }
         }
         else
         {
@@ -95,12 +105,12 @@ public class LocalPushManager : MonoBehaviour
 
             bool showInitialPushes = false;
             // A stored value of -1 means no daily reward has ever been claimed, so prize reminders
-            // for today are always wanted. Otherwise they are wanted only when the last claim's
-            // day of month differs from today's.
+            // for today are always wanted. Otherwise they are wanted only when the last claim was
+            // not made today.
             if (Singleton<GameManager>.Instance.UserData.LastClaimedDailyRewardDate != -1L)
             {
                 System.DateTime lastRewardClaimDate = System.DateTime.FromFileTime(Singleton<GameManager>.Instance.UserData.LastClaimedDailyRewardDate);
-                if (lastRewardClaimDate.Day != System.DateTime.Now.Day)
+                if (lastRewardClaimDate.Date != System.DateTime.Now.Date)
                 {
                     showInitialPushes = true;
                 }
@@ -172,11 +182,13 @@ public class LocalPushManager : MonoBehaviour
             Debug.Log("Scheduling 'non-active' push for " + (secondsInADay * daysUntilNotOpenedAppPush) + " seconds from now");
 
             // The upgrade reminder is scheduled at most once per user. The flag is saved right
-            // away, so later backgrounding does not queue it again.
+            // away, so later backgrounding does not queue it again unless a return before it fell
+            // due dropped it.
             if (!Singleton<GameManager>.Instance.UserData.HasPushedAboutUpgrade && !Singleton<GameManager>.Instance.UserData.HasUpgraded)
             {
                 int initialUpgradePushIndex = Random.RandomRange(0, initialUpgradePushMessages.Length);
                 Pushwoosh.Instance.ScheduleLocalNotification(initialUpgradePushMessages[initialUpgradePushIndex], (secondsInADay * daysUntilInitialUpgradePush));
+                upgradePushDate = System.DateTime.Now.AddSeconds(secondsInADay * daysUntilInitialUpgradePush);
                 Singleton<GameManager>.Instance.UserData.HasPushedAboutUpgrade = true;
                 Singleton<GameManager>.Instance.SaveUserData();
                 Debug.Log("Scheduling 'initial upgrade' push for " + (secondsInADay * daysUntilInitialUpgradePush) + " seconds from now");

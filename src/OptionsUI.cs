@@ -58,7 +58,7 @@ public class OptionsUI : BasePopupUI
 		if(Singleton<AudioManager>.Instance.SoundEffectsVolume > 0.0f)
 		{
 			Singleton<AudioManager>.Instance.SoundEffectsVolume = 0.0f;
-			this.soundIcon.Display(ImageElement.TransitionState.Disabled);
+			this.soundIcon.Display(Singleton<AudioManager>.Instance.MusicVolume > 0.0f ? ImageElement.TransitionState.Normal : ImageElement.TransitionState.Disabled);
 		}
 		else
 		{
@@ -75,7 +75,7 @@ public class OptionsUI : BasePopupUI
 		if(Singleton<AudioManager>.Instance.MusicVolume > 0.0f)
 		{
 			Singleton<AudioManager>.Instance.MusicVolume = 0.0f;
-			this.soundIcon.Display(ImageElement.TransitionState.Disabled);
+			this.soundIcon.Display(Singleton<AudioManager>.Instance.SoundEffectsVolume > 0.0f ? ImageElement.TransitionState.Normal : ImageElement.TransitionState.Disabled);
 		}
 		else
 		{
@@ -295,6 +295,8 @@ public class OptionsUI : BasePopupUI
 		{
 			this.awaitingConnection = false;
 		}
+
+		Singleton<GameManager>.Instance.OnConnectionTestCompleted -= this.Connected;
 	}
 
 	private void LoginToSocial()

@@ -229,6 +229,7 @@ public class SelectionSceneManager : FiniteSingleton<SelectionSceneManager>
 
     private void OnPushRegistrationComplete(RegistrationStatus aStatus)
     {
+        Singleton<PushNotificationManager>.Instance.OnRegistrationComplete -= OnPushRegistrationComplete;
         popupActive = false;
 
         Singleton<GameManager>.Instance.UserData.NotificationsStatus = aStatus;

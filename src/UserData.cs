@@ -158,8 +158,7 @@ public class UserData : Resource.IFile, ISerializationCallbackReceiver {
         return false;
       }
       // lastLogin is stored as a Windows file time, so it must be read back through FromFileTime.
-      // Like the daily check, the year is ignored.
-      return DateTime.Now.DayOfYear == DateTime.FromFileTime(lastLogin).DayOfYear;
+      return DateTime.Now.Date == DateTime.FromFileTime(lastLogin).Date;
     }
   }
   public List<RewardInfo> ObtainedRewards {
@@ -426,17 +425,13 @@ public class UserData : Resource.IFile, ISerializationCallbackReceiver {
   }
 
   public void AddPendingReward(RewardInfo aRewardInfo, bool aOneTimeReward = false) {
-    // The duplicate check and the one-time bookkeeping only run when obtainedRewards already holds
-    // something. On an empty list, a one-time reward is queued but never recorded as obtained.
-    if (obtainedRewards.Count > 0) {
-      // If we have obtain the reward already return
-      if (obtainedRewards.Contains(aRewardInfo)) {
-        return;
-      }
+    // If we have obtain the reward already return
+    if (obtainedRewards.Contains(aRewardInfo)) {
+      return;
+    }
 
-      if (aOneTimeReward) {
-        obtainedRewards.Add(aRewardInfo);
-      }
+    if (aOneTimeReward) {
+      obtainedRewards.Add(aRewardInfo);
     }
 
     pendingRewards.Add(aRewardInfo);

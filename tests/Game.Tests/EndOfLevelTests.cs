@@ -1,6 +1,7 @@
 using System;
 using DalreLia.Runner;
 using Resource;
+using Resource.Rewards;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
@@ -83,6 +84,7 @@ namespace Game.Tests
             Assert.Equal("5 Clams", TextOf("Rewards/Level_1_First"));
             Assert.Equal("3 Clams", TextOf("Rewards/Daily"));
             Assert.Equal("25 SharkPoints", TextOf("Rewards/1"));
+            Assert.Contains(new RewardInfo("Level_1", "Level_1_First"), Saved().ObtainedRewards);
             Assert.Equal(8, Game.UserData.Clams);
             Assert.Equal(8, Saved().Clams);
             Assert.Equal(score + 25, Game.UserData.SharkPoints);
@@ -143,6 +145,12 @@ namespace Game.Tests
             Play();
             Die();
             Assert.True(Shown("WatchAd") && !Shown("Revive"));
+            // An ad that could not be shown revives nobody.
+            Device.Offline = true;
+            Click("WatchAd", 1f);
+            Assert.True(Shown("GiveUp"));
+            Assert.Equal(0, PlayManager.Instance.LevelUI.StaminaUI.Stamina);
+            Device.Offline = false;
             Click("WatchAd", 3.5f);
             Assert.Contains("[Ads] Finished rewardedVideo", Engine.Log);
             Assert.False(Shown("GiveUp"));

@@ -100,12 +100,18 @@ namespace Game.Tests
         [InlineData(true, 8)]
         public void SameDayPrizeRemindersAreSkippedAfterAClaimToday(bool aClaimedToday, int aCount)
         {
-            AcceptedPlayer(aClaimedToday);
+            LocalPushManager push = AcceptedPlayer(aClaimedToday);
             Device.SetFocus(false);
             Assert.Equal(aCount, Scheduled.Length);
             Assert.Equal(!aClaimedToday, Scheduled.Any(s => s < 86400));
 
-            // The upgrade reminder is sent once.
+            // The upgrade reminder is sent once: a return before it falls due schedules it again.
+            Device.SetFocus(true);
+            Device.SetFocus(false);
+            Assert.Equal(aCount, Scheduled.Length);
+            Host.Build.Set(push, "daysUntilInitialUpgradePush", 0);
+            Device.SetFocus(true);
+            Device.SetFocus(false);
             Device.SetFocus(true);
             Device.SetFocus(false);
             Assert.Equal(aCount - 1, Scheduled.Length);
