@@ -82,6 +82,7 @@ public class ChallengeFriendUI : BasePopupUI
     protected override void Open (bool aInstantly = false)
     {
         #if UNITY_ANDROID
+        Resource.Singleton<FacebookManager>.Instance.OnLoginFinish -= VerifyFacebookLogin;
         Resource.Singleton<FacebookManager>.Instance.OnLoginFinish += VerifyFacebookLogin;
         #endif
 
@@ -142,11 +143,11 @@ public class ChallengeFriendUI : BasePopupUI
         if(isPlayerScoreHigher){
             do {
                 memeIndex = Random.Range(0,higherScoreMemes.Length);
-            }while(memeIndex == prevIndex);
+            }while(memeIndex == prevIndex && higherScoreMemes.Length > 1);
         }else{
             do {
                 memeIndex = Random.Range(0,lowerScoreMemes.Length);
-            }while(memeIndex == prevIndex);
+            }while(memeIndex == prevIndex && lowerScoreMemes.Length > 1);
         }
 
         prevIndex = memeIndex;

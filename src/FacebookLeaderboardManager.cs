@@ -44,7 +44,7 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 				instance = this;
 				DontDestroyOnLoad(this);
 			}else{
-				Destroy(this);
+				Destroy(gameObject);
 			}
 			DontDestroyOnLoad(this);
 		}
@@ -100,10 +100,11 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 
 		Debug.Log ("Facebook Score Callback - Score result recieved!");
 
-		foreach (KeyValuePair<string, object> pair in result.ResultDictionary)
+		// A failed request has no result dictionary; it goes on like a reply with no score.
+		foreach (KeyValuePair<string, object> pair in result.ResultDictionary ?? new Dictionary<string, object>())
 		{
-            // A direct cast throws if a top-level value is not a list, rather than skipping it.
-            var scoreList = (List<object>)pair.Value;
+            // A top-level value that is not a list (such as paging) is skipped.
+            var scoreList = pair.Value as List<object>;
             if(scoreList != null)
             {
 				foreach(object scoreData in scoreList)
@@ -252,8 +253,8 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 				if(pair.Value != null){
 					var customValue = pair.Value as List<object>;
 
-					// Uses 'as' without a null check, so a non-list value throws here.
-					if(customValue.Count != 0)
+					// A value that is not a list (such as paging or an error) is skipped.
+					if(customValue != null && customValue.Count != 0)
 						{
 						foreach(object data in customValue){
 							var xResult = data as Dictionary<string, object>;
@@ -318,9 +319,10 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 				Debug.Log("Facebook Leaderboard Callback - Unable to collect all necessary data for a leaderboard submition.");
 				callbackCounter += 1;
 			}
+		}else{
+			// A failed request has no result dictionary; it is counted as well.
+			callbackCounter += 1;
 		}
-		// A reply with a null ResultDictionary never increments the counter, so one such reply
-		// keeps the board from being assembled.
 		if(CallbackCounter()){
 			leaderboard.AssembleLeaderboard(playerList);
 		}

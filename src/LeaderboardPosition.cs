@@ -108,17 +108,15 @@ public class LeaderboardPosition : MonoBehaviour
 				friend = item;
 			if(item.Id == fbToken.UserId)
 				currentPlayer = item;
+		}
 
-			// Checked inside the loop, so SetData can run on several iterations once both are
-			// found, and the log line appears for each item before that.
-			if(currentPlayer != null && friend != null)
-			{
-				ChallengeFriendUI.instance.SetData(currentPlayer, friend, false);
-			}
-			else
-			{
-				Debug.Log("Leaderboard Position - Cannot pass data.");
-			}
+		if(currentPlayer != null && friend != null)
+		{
+			ChallengeFriendUI.instance.SetData(currentPlayer, friend, false);
+		}
+		else
+		{
+			Debug.Log("Leaderboard Position - Cannot pass data.");
 		}
 	}
 	/// <summary>

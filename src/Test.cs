@@ -47,10 +47,9 @@ public class Test : MonoBehaviour
 
         FB.API(USER_DETAILS, HttpMethod.GET, APICallback, (IDictionary<string, string>)null);
 
+        permissions.text = string.Empty;
         foreach (var item in result.AccessToken.Permissions)
         {
-            // Appends without clearing, so permissions only reset on a logout that leaves no
-            // current token.
             permissions.text += item + " ";
         }
     }
@@ -76,7 +75,7 @@ public class Test : MonoBehaviour
 
 	private void APICallback(IGraphResult result)
 	{
-        foreach (var item in result.ResultDictionary)
+        foreach (var item in result.ResultDictionary ?? new Dictionary<string, object>())
 		{
             Debug.Log(item.Key + " : " + item.Value);
 

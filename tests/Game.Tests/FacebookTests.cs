@@ -113,12 +113,30 @@ namespace Game.Tests
             Graph.LoginFails = false;
             Click("Login");
             Engine.Run(1f);
+            Assert.Equal(3, Engine.Log.Count(l => l.StartsWith("[Facebook] Login")));
             Graph.LoginFails = true;
             Find<Transform>("Rows").GetComponentInChildren<Button>().Click();
             Click("PostChallenge");
             Assert.Empty(Graph.Photos);
             Assert.NotNull(Find<Text>("Failure"));
             Assert.Null(Find<Text>("Success"));
+        }
+
+        [Theory]
+        [InlineData("Facebook Leaderboard Manager - Grabbing current highscore.", "Error")]
+        [InlineData("Facebook Leaderboard Generation - Grabbing user", "List")]
+        public void ARequestFailingOfflineEndsTheLoadingScreen(string aLastStepOnline, string aCanvas)
+        {
+            StartWithHighscore(1200);
+            Device.PressKey(KeyCode.PageUp);
+            Engine.Run(0.5f);
+            Find<Button>("Login").Click();
+            RunUntil(() => Engine.Log.Any(l => l.StartsWith(aLastStepOnline)));
+            Device.Offline = true;
+            Engine.Run(1f);
+
+            Assert.NotNull(Find<Transform>(aCanvas));
+            Assert.Null(Find<Transform>("Loading"));
         }
 
         [Fact]
