@@ -300,8 +300,6 @@ public class ArcticOrca : Boss
     /// </summary>
     public void MoveToLane(Lane aLane, float aMovementRate = -1)
     {
-        Module module = PlayManager.Instance.LevelManager.ActiveModule;
-
         if (aMovementRate > 0.0f)
         {
             StartCoroutine(ProcessMovingToLane(aLane, aMovementRate));

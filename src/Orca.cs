@@ -297,8 +297,6 @@ public class Orca : Boss
 
 	public void MoveToLane(Lane aLane, float aMovementRate = -1)
     {
-        Module module = PlayManager.Instance.LevelManager.ActiveModule;
-
         if (aMovementRate > 0.0f)
         {
             StartCoroutine(ProcessMovingToLane(aLane, aMovementRate));

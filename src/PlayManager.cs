@@ -316,8 +316,6 @@ public class PlayManager : FiniteSingleton<PlayManager>
     {
         SharkData currentShark = Singleton<GameManager>.Instance.CurrentShark;
 
-        float abilityPowerFloat = currentShark.Stamina;
-
         if (currentShark.IsAbilityUnlocked)
         {
             levelUI.AbilityUI.Initialize(currentShark.LevelData.AbilityCooldown, currentShark.AbilityIcon);

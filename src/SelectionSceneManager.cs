@@ -161,8 +161,6 @@ public class SelectionSceneManager : FiniteSingleton<SelectionSceneManager>
 
         FiniteSingleton<CinematicManager>.Instance.OnFinish += CloseCinematic;
 
-        string levelId = Singleton<LoadingManager>.Instance.GetLoadingData<string>("Selection", LoadingDataType.Level);
-
         // Marked as viewed and saved before it plays, so a quit mid-cutscene does not show it
         // again.
         Singleton<GameManager>.Instance.UserData.UpdateCinematic(cinematicId);

@@ -105,7 +105,6 @@ public class SharkController : StationaryPlayerController
 	
 	private IImmobilizer activeImmobilizer;
 
-	private static Predicate<Ability> vm;
 	#endregion
 
 
