@@ -216,7 +216,7 @@ public class CharacterSelectUI : BasePopupUI
             storeUI = FindObjectOfType<StoreUI>();
             if (storeUI == null)// if we couldn't find an instance
             {
-                storeUI = Instantiate(storeMenuPrefab) as StoreUI;
+                storeUI = Instantiate(storeMenuPrefab);
                 storeUI.Initialize();   // initialize so that back buttons will work
             }
         }
@@ -285,7 +285,7 @@ public class CharacterSelectUI : BasePopupUI
         // spawn the rank icons
         for (int i = 0; i < shark.Level; i++)
         {
-            GameObject icon = Instantiate(rankIconPrefab) as GameObject;
+            GameObject icon = Instantiate(rankIconPrefab);
             icon.transform.SetParent(rankContainer, false);
         }
 

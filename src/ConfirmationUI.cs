@@ -226,7 +226,7 @@ public class ConfirmationUI : BasePopupUI
             storeUI = FindObjectOfType<StoreUI>();
             if (storeUI == null)// if we couldn't find an instance
             {
-                storeUI = Instantiate(storeMenuPrefab) as StoreUI;
+                storeUI = Instantiate(storeMenuPrefab);
                 storeUI.Initialize();   // initialize so that back buttons will work
             }
         }

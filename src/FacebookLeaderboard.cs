@@ -45,7 +45,7 @@ public class FacebookLeaderboard : MonoBehaviour {
 		//Instantiates the leaderboard entries and assign active list data to them.
 		foreach (PositionData pData in aData){
 			Debug.Log("creating entry for " + pData.Name);
-			GameObject gO = Instantiate(positionTemplate) as GameObject;
+			GameObject gO = Instantiate(positionTemplate);
 			LeaderboardPosition LBPos = gO.GetComponent<LeaderboardPosition>();
 			LBPos.Initialize();
 			// Rank is 1-based, e.g. the top score gets 1; IndexOf finds the first equal entry, so
@@ -54,7 +54,7 @@ public class FacebookLeaderboard : MonoBehaviour {
 			gO.transform.SetParent(leaderboardPanel.transform);
 			// Reset after reparenting, since SetParent keeps world scale and can distort the row
 			// under a scaled panel.
-			gO.transform.localScale = new Vector3(1, 1, 1);
+			gO.transform.localScale = Vector3.one;
 
 			//Instantiate the player's position. 
 			AccessToken token = AccessToken.CurrentAccessToken;
@@ -92,8 +92,7 @@ public class FacebookLeaderboard : MonoBehaviour {
 	public GameObject RandomBackground(GameObject[] aBackgrounds){
 	//Returns a random picture from an array
 		int randomIndex = Random.Range(0, aBackgrounds.Length);
-		GameObject bg = aBackgrounds[randomIndex];
-		return bg;
+		return aBackgrounds[randomIndex];
 	}
 
 	public void SwitchCanvas(GameObject aNewCanvas){

@@ -417,7 +417,7 @@ public class PlayManager : FiniteSingleton<PlayManager>
                     {
                         // Toggles the pause screen while the level runs. ignorePauseScreen forces
                         // it closed.
-                        levelUI.PauseUI.Active = Singleton<GameManager>.Instance.Paused ? false : true;
+                        levelUI.PauseUI.Active = !Singleton<GameManager>.Instance.Paused;
                     }
                     else
                     {
