@@ -381,9 +381,9 @@ public class ArcticOrca : Boss
     /// <summary>
     /// Spawning finishing (false) puts the orca back to Active.
     /// </summary>
-    public override void DebrisSpawnListener(bool val)
+    public override void DebrisSpawnListener(bool aSpawning)
     {
-        if(!val)
+        if(!aSpawning)
         {
             ChangeState(State.Active);
         }

@@ -19,9 +19,9 @@ public class CharacterSelectDisplayButton : MonoBehaviour
 
     #region Public Functions
 
-    public void Initialize(CharacterSelectUI aOptionsUI)
+    public void Initialize(CharacterSelectUI aCharacterSelectUI)
     {
-        this.charactSelectUI = aOptionsUI;
+        this.charactSelectUI = aCharacterSelectUI;
     }
 
     public void OpenMenu()

@@ -359,7 +359,7 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 			Singleton<FacebookManager>.Instance.Login(true, readPerms.ToArray());
 		}else{
 		//If someone is logged in, verify that they have permissions.
-			var aToken = AccessToken.CurrentAccessToken;
+			var token = AccessToken.CurrentAccessToken;
 			Debug.Log ("Facebook Leaderboard Login - Logged in. Checking permissions.");
 
 			//Yuck code below, but the connection between async and the foreach statement below
@@ -367,7 +367,7 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 			bool validReadPerms = false;
 			bool validPublicProfile = false;
 
-			foreach(string perm in aToken.Permissions){
+			foreach(string perm in token.Permissions){
 				if (perm == "user_friends"){
 					validReadPerms = true;
 				}
@@ -381,7 +381,7 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 
 				bool validWritePerms = false;
 
-				foreach(string perm in aToken.Permissions){
+				foreach(string perm in token.Permissions){
 					if (perm == "publish_actions"){
 						validWritePerms = true;
 					}
@@ -420,16 +420,16 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 	public bool VerifyPermissions(){
 
 		// converting list to list<string>
-		var aToken = AccessToken.CurrentAccessToken;
-		List<string> aListTokPerms = new List<string>();
+		var token = AccessToken.CurrentAccessToken;
+		List<string> tokenPermissions = new List<string>();
 
-		if(aToken.Permissions != null){
-			foreach (string perm in aToken.Permissions){
-				aListTokPerms.Add(perm);
+		if(token.Permissions != null){
+			foreach (string perm in token.Permissions){
+				tokenPermissions.Add(perm);
 			}
-				if(aListTokPerms.Contains("publish_actions") &&
-				aListTokPerms.Contains("public_profile")&&
-				aListTokPerms.Contains("user_friends")){
+				if(tokenPermissions.Contains("publish_actions") &&
+				tokenPermissions.Contains("public_profile")&&
+				tokenPermissions.Contains("user_friends")){
 					return true;
 				}else{
 					Debug.Log ("Facebook Leaderboard Manager - Failed to get permissions from facebook!");
@@ -442,9 +442,9 @@ public class FacebookLeaderboardManager : MonoBehaviour {
 	}
 
 	public string GetUserID(){
-		var aToken = AccessToken.CurrentAccessToken;
+		var token = AccessToken.CurrentAccessToken;
 		// Throws when nobody is logged in, since CurrentAccessToken is then null.
-		return aToken.UserId;
+		return token.UserId;
 	}
 	
 	public void SwitchScene(string scene){

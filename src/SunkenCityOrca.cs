@@ -256,11 +256,11 @@ public class SunkenCityOrca : Boss
 		aDebris.Dislodge();
 	}
 
-	public override void DebrisSpawnListener(bool val)
+	public override void DebrisSpawnListener(bool aSpawning)
 	{
 		// A false value means debris spawning has ended, and that puts the orca into
 		// immobilization.
-		if (!val)
+		if (!aSpawning)
 		{
 			ChangeState(State.Immobilized);
 		}

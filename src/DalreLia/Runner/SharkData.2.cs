@@ -39,11 +39,11 @@ public class SharkDetailsData {
 
 	public string GetSharkFact(string aID) {
 		// Returns the text of the first fact with a matching ID.
-		SharkDetailsData.SharkFact aSharkFact = System.Array.Find(facts, delegate(SharkDetailsData.SharkFact f) {
+		SharkDetailsData.SharkFact sharkFact = System.Array.Find(facts, delegate(SharkDetailsData.SharkFact f) {
 			return f.ID == aID;
 		});
 		// Null means no fact matched.
-		return aSharkFact != null ? aSharkFact.Text : null;
+		return sharkFact != null ? sharkFact.Text : null;
 	}
 }
 
